@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base type for hazard components.
+/// </summary>
+public abstract class AbstractHazard : MonoBehaviour {
+
+}

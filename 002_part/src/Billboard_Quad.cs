@@ -1,0 +1,29 @@
+using System;
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.Audio;
+using System.Xml.Serialization;
+using UnityEngine.UI;
+
+    [Serializable]
+    public class Billboard_Quad : MonoBehaviour
+{
+    public GameObject Cam;
+
+
+    public virtual void Awake()
+    {
+        if (this.Cam == null)
+            Cam = GameObject.FindGameObjectWithTag("MainCamera");
+    }
+
+    public virtual void Update()
+    {
+        // Cam must be set or tagged MainCamera by Awake, otherwise this throws every frame.
+        var lookPos = transform.position - Cam.transform.position;
+        // The Y is replaced with the camera height, not an offset from it.
+        lookPos.y = Cam.transform.position.y;
+        transform.LookAt(lookPos);
+
+    }
+}
