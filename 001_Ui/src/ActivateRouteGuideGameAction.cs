@@ -64,7 +64,5 @@ public class ActivateRouteGuideGameAction : MonoBehaviour
         characterComponent.IsGuiding = true;
         //Tell this game action is complete.
         gameAction.Done ();
-        // Done is called here for the second time in the same activation.
-        gameAction.Done ();
     }
 }

@@ -27,6 +27,8 @@ public class GiveItemGameAction : MonoBehaviour
 
 	private void ObjectOnActivated(GameAction obj)
 	{
+		this.GiveItemToCharacter(this.characterController);
+		this.gameAction.Done();
 	}
 
 	private void GiveItemToCharacter(CharacterComponent receiver)

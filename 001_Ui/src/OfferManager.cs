@@ -1,10 +1,7 @@
 using Ui;
 using UnityEngine;
-using Ako;
 using UnityEngine.SceneManagement;
-using TMPro;
 using System;
-using FacebookAnalytic;
 
 
 public class OfferManager : MonoBehaviour

@@ -282,9 +282,9 @@ public class UITimedRewardWindow : UIBaseWindow
 		openChestSound.Play();
 		chestParticles.Clear();
 		// Real-time waits keep the sequence going even if game time is scaled.
-		yield return new BriradexWaitForRealTimeSeconds( 1f );
+		yield return new BushidoWaitForRealTimeSeconds( 1f );
 		chestParticles.Play();
-		yield return new BriradexWaitForRealTimeSeconds( 1f );
+		yield return new BushidoWaitForRealTimeSeconds( 1f );
 		ShowCards();
 	}
 	
@@ -295,9 +295,9 @@ public class UITimedRewardWindow : UIBaseWindow
 		supplyChestAnim["Opening"].speed = 2f;
 		supplyChestAnim.Play();
 		supplyChestParticles.Clear();
-		yield return new BriradexWaitForRealTimeSeconds( 1f );
+		yield return new BushidoWaitForRealTimeSeconds( 1f );
 		supplyChestParticles.Play();
-		yield return new BriradexWaitForRealTimeSeconds( 1f );
+		yield return new BushidoWaitForRealTimeSeconds( 1f );
 		ShowCards();
 	}
 
@@ -319,7 +319,7 @@ public class UITimedRewardWindow : UIBaseWindow
 	private System.Collections.IEnumerator ShowClaimButton()
 	{
 		// The one-second pause lets the last card's reveal be seen before the claim button shows.
-		yield return new BriradexWaitForRealTimeSeconds( 1f );
+		yield return new BushidoWaitForRealTimeSeconds( 1f );
 		containerClaimItems.SetActive(true);
 	}
 

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs its game actions one after another; a cinematic run keeps touch movement off until the last one is done.
+/// </summary>
+public class GameActionsComposer : MonoBehaviour
+{
+    [SerializeField]
+    private GameAction[] gameActions;
+
+    private int currentAction;
+    private bool isCinematic;
+
+    public void Activate(bool isCinematic)
+    {
+        this.isCinematic = isCinematic;
+        if (isCinematic && InputManager.Instance != null)
+        {
+            InputManager.Instance.TurnTouchForMovementOn(false);
+        }
+        this.currentAction = -1;
+        this.ActivateNext();
+    }
+
+    private void ActivateNext()
+    {
+        this.currentAction++;
+        if (this.currentAction < this.gameActions.Length)
+        {
+            this.gameActions[this.currentAction].OnDone += this.ActionDone;
+            this.gameActions[this.currentAction].Activate();
+        }
+        else if (this.isCinematic && InputManager.Instance != null)
+        {
+            InputManager.Instance.TurnTouchForMovementOn(true);
+        }
+    }
+
+    private void ActionDone(GameAction action)
+    {
+        action.OnDone -= this.ActionDone;
+        this.ActivateNext();
+    }
+}

@@ -1,0 +1,17 @@
+namespace Ui
+{
+	public enum UIEnumIdentifier
+	{
+		UIMainMenuWindow,
+		UIOptionsWindow,
+		UINotifyWindow,
+		UIPauseWindow,
+		UIOfferWindow,
+		UIVictoryWindow,
+		UITimedRewardWindow,
+		UIWorldMapLevelDetailWindow,
+		UIWorldMapUnlockLevel,
+		UIWorldMapEnoughKeyWindow,
+		UIWorldMapLevelBlockedWindow
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+
+namespace Ui
+{
+	/// <summary>
+	/// Options window: new game, close, and the social button's logged-in state.
+	/// </summary>
+	public class UIOptionsWindow : UIBaseWindow
+	{
+		[SerializeField]
+		private UILabel facebookButtonLabel;
+
+		public Action OnOutsideNewGameClick;
+
+		public Action OnOutsideCloseClick;
+
+		public override void Initialize()
+		{
+			DisableInteraction();
+
+			Panel.alpha = 0f;
+
+			Deactivate();
+		}
+
+		public override void Show()
+		{
+			Activate();
+			Panel.alpha = 1f;
+
+			EnableInteraction();
+		}
+
+		public override void Close()
+		{
+			DisableInteraction();
+
+			Panel.alpha = 0f;
+
+			Deactivate();
+		}
+
+		public void ChangeFacebookButton(bool loggedIn)
+		{
+			this.facebookButtonLabel.text = loggedIn ? "Logout" : "Login";
+		}
+
+		public void ButtonNewGameOnClick()
+		{
+			if (OnOutsideNewGameClick != null)
+			{
+				OnOutsideNewGameClick();
+			}
+		}
+
+		public void ButtonCloseOnClick()
+		{
+			if (OnOutsideCloseClick != null)
+			{
+				OnOutsideCloseClick();
+			}
+		}
+	}
+}

@@ -1,0 +1,148 @@
+using System;
+using UnityEngine;
+
+namespace Ui
+{
+	/// <summary>
+	/// Pause window: main menu, restart, resume and help buttons, master volume slider, the level's
+	/// star challenges and the current task's progress.
+	/// </summary>
+	public class UIPauseWindow : UIBaseWindow
+	{
+		[SerializeField]
+		private UISlider masterVolumeSlider;
+
+		[SerializeField]
+		private GameObject missionChallengesContainer;
+
+		[SerializeField]
+		private UILabel missionTitleLabel;
+
+		[SerializeField]
+		private UILabel[] starsLabel;
+
+		[SerializeField]
+		private GameObject[] reachedStars;
+
+		[SerializeField]
+		private UILabel taskDescriptionLabel;
+
+		[SerializeField]
+		private UILabel taskProgressLabel;
+
+		public Action OnOutsideButtonMainMenuClick;
+		public Action OnOutsideButtonRestartClick;
+		public Action OnOutsideButtonResumeClick;
+		public Action OnOutsideButtonHelpClick;
+		public Action<float> OnOutsideMasterVolumeChange;
+
+		public override void Initialize()
+		{
+			DisableInteraction();
+
+			Panel.alpha = 0f;
+
+			Deactivate();
+		}
+
+		public override void Show()
+		{
+			Activate();
+			Panel.alpha = 1f;
+
+			EnableInteraction();
+		}
+
+		public override void Close()
+		{
+			DisableInteraction();
+
+			Panel.alpha = 0f;
+
+			Deactivate();
+		}
+
+		public void SetCurrentMasterVolume(float volume)
+		{
+			this.masterVolumeSlider.value = volume;
+		}
+
+		public void PopulateMissionChallengeData(BasisStatistic basisStatistic, MapPointDomain mapPoint, bool firstStarReached, bool secondStarReached, bool thirdStarReached)
+		{
+			this.missionChallengesContainer.SetActive(true);
+			this.missionTitleLabel.text = mapPoint.Title;
+
+			this.starsLabel[0].text = basisStatistic.FirstStarDescription;
+			this.starsLabel[1].text = basisStatistic.SecondStarDescription;
+			this.starsLabel[2].text = basisStatistic.ThirdStarDescription;
+
+			this.reachedStars[0].SetActive(firstStarReached);
+			this.reachedStars[1].SetActive(secondStarReached);
+			this.reachedStars[2].SetActive(thirdStarReached);
+		}
+
+		public void DeactivateMissionChallengesInfo()
+		{
+			this.missionChallengesContainer.SetActive(false);
+		}
+
+		/// <summary>
+		/// Same text as the timed reward window: the target map point's title is the second format argument when it has one.
+		/// </summary>
+		public void UpdateTaskProgress(TaskData task, int difficulty, int completedSteps)
+		{
+			int totalSteps = task.DifficultyDatas[difficulty].TotalSteps;
+			GameState.STATE target = task.DifficultyDatas[difficulty].TargetGameState;
+
+			if (WorldMapManager.Instance.MapPoints.ContainsKey(target))
+			{
+				this.taskDescriptionLabel.text = string.Format(task.Description, totalSteps, WorldMapManager.Instance.MapPoints[target].Title);
+			}
+			else
+			{
+				this.taskDescriptionLabel.text = string.Format(task.Description, totalSteps);
+			}
+			this.taskProgressLabel.text = Mathf.Min(completedSteps, totalSteps) + "/" + totalSteps;
+		}
+
+		public void OnMasterVolumeSliderChange()
+		{
+			if (OnOutsideMasterVolumeChange != null)
+			{
+				OnOutsideMasterVolumeChange(this.masterVolumeSlider.value);
+			}
+		}
+
+		public void ButtonMainMenuOnClick()
+		{
+			if (OnOutsideButtonMainMenuClick != null)
+			{
+				OnOutsideButtonMainMenuClick();
+			}
+		}
+
+		public void ButtonRestartOnClick()
+		{
+			if (OnOutsideButtonRestartClick != null)
+			{
+				OnOutsideButtonRestartClick();
+			}
+		}
+
+		public void ButtonResumeOnClick()
+		{
+			if (OnOutsideButtonResumeClick != null)
+			{
+				OnOutsideButtonResumeClick();
+			}
+		}
+
+		public void ButtonHelpOnClick()
+		{
+			if (OnOutsideButtonHelpClick != null)
+			{
+				OnOutsideButtonHelpClick();
+			}
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Every test starts from an empty stand-in world; Make builds one object the way a scene would.</summary>
+public abstract class TestBase
+{
+    protected TestBase()
+    {
+        Host.Reset();
+        Debug.quiet = true;
+    }
+
+    protected static T Make<T>(string name = null, params (string field, object value)[] fields) where T : Component
+    {
+        T c = null;
+        Host.Build(() =>
+        {
+            c = new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+            foreach (var f in fields) Host.Set(c, f.field, f.value);
+        });
+        return c;
+    }
+}
