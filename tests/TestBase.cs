@@ -13,6 +13,9 @@ public abstract class TestBase
         Debug.quiet = true;
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(expected == actual, $"expected {expected:F3}, got {actual:F3}");
+    protected static void Near(Quaternion expected, Quaternion actual) => Assert.True(expected == actual, $"expected {expected}, got {actual}");
+
     protected static T Make<T>(string name = null, params (string field, object value)[] fields) where T : Component
     {
         T c = null;

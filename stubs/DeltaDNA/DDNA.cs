@@ -14,6 +14,13 @@ namespace DeltaDNA
 
         public void StartSDK() => this.HasStarted = true;
 
+        internal void ResetForHost()
+        {
+            this.HasStarted = false;
+            this.events.Clear();
+            this.Uploads = 0;
+        }
+
         public void RecordEvent(string eventName, Dictionary<string, object> parameters = null)
         {
             if (this.HasStarted) this.events.Add((eventName, parameters));

@@ -51,7 +51,6 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        internal static void ClearKeys() => keysDown.Clear();
         public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static bool GetKey(KeyCode key) => keysDown.Contains(key);

@@ -63,7 +63,7 @@ namespace UnityEngine
         }
 
         public bool activeSelf => this.activeSelfField;
-        public bool activeInHierarchy => !this.destroyed && this.activeSelfField && (this.transform.parent == null || this.transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => !this.destroyed && this.activeSelfField && (this.transform?.parent == null || this.transform.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)

@@ -41,6 +41,12 @@ namespace UnityEngine
             if (!shaders.TryGetValue(name, out Shader s)) shaders[name] = s = new Shader { name = name };
             return s;
         }
+        internal static void ResetGlobals()
+        {
+            floats.Clear();
+            vectors.Clear();
+            keywords.Clear();
+        }
         public static void SetGlobalFloat(string name, float value) => floats[name] = value;
         public static float GetGlobalFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0;
         public static void SetGlobalVector(string name, Vector4 value) => vectors[name] = value;
