@@ -84,7 +84,7 @@ namespace UnityEngine
                     if (req != null && this.GetComponent(req) == null) this.AddComponent(req);
                 }
             }
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = Host.Create(type);
             c.go = this;
             this.components.Add(c);
             Host.components.Add(c);
