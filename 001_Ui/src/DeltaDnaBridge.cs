@@ -27,10 +27,6 @@ public class DeltaDnaBridge : MonoBehaviour
         {
             Debug.LogWarning("[DeltaDnaBridge] DeltaDnaBridge has multiple instances and it should have only one.", this);
         }
-    }
-
-    void Start()
-    {
         DDNA.Instance.StartSDK();
     }
 

@@ -14,6 +14,7 @@ public class PersistenceStateData
     public int PlayerMon;
     public List<MapPointEntry> MapPoints = new List<MapPointEntry>();
     public List<SpawnPositionEntry> SpawnPositions = new List<SpawnPositionEntry>();
+    public List<GameState.STATE> BonusXpGivenStates = new List<GameState.STATE>();
 
     /// <summary>
     /// One world map point's persistence data as parallel key and value lists.

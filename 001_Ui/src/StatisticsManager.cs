@@ -77,6 +77,8 @@ public class StatisticsManager : MonoBehaviour
             this.basisStatisticsByState[this.basisStatistics[i].GameState] = this.basisStatistics[i];
         }
         PersistenceManager.Instance.OnStateDataLoadFinish += this.StartNewTry;
+        PersistenceManager.Instance.OnStateDataLoaded += this.OnStateDataLoaded;
+        PersistenceManager.Instance.OnWillSaveStateData += this.OnWillSaveStateData;
     }
 
     void OnDestroy()
@@ -84,11 +86,23 @@ public class StatisticsManager : MonoBehaviour
         if (PersistenceManager.Instance != null)
         {
             PersistenceManager.Instance.OnStateDataLoadFinish -= this.StartNewTry;
+            PersistenceManager.Instance.OnStateDataLoaded -= this.OnStateDataLoaded;
+            PersistenceManager.Instance.OnWillSaveStateData -= this.OnWillSaveStateData;
         }
         if (instance == this)
         {
             instance = null;
         }
+    }
+
+    private void OnStateDataLoaded(PersistenceStateData data)
+    {
+        this.bonusXpGivenStates = new HashSet<GameState.STATE>(data.BonusXpGivenStates);
+    }
+
+    private void OnWillSaveStateData(PersistenceStateData data)
+    {
+        data.BonusXpGivenStates = new List<GameState.STATE>(this.bonusXpGivenStates);
     }
 
     private void StartNewTry()
@@ -141,7 +155,7 @@ public class StatisticsManager : MonoBehaviour
 
     /// <summary>
     /// Gives the player the level's bonus XP the first time it is completed; true only that time.
-    /// Kept in memory for the session.
+    /// Saved with the state data.
     /// </summary>
     public bool CheckOneTimeBonusXp()
     {

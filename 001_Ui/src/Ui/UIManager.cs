@@ -43,10 +43,6 @@ namespace Ui
 			{
 				Debug.LogWarning("[UIManager] UIManager has multiple instances and it should have only one.", this);
 			}
-		}
-
-		private void Start()
-		{
 			for (int i = 0; i < this.windows.Length; i++)
 			{
 				this.windows[i].window.Initialize();

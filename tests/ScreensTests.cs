@@ -1,0 +1,396 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Ui;
+using UnityEngine;
+using Xunit;
+using MPS = MapPointDomain.MapPointState;
+using S = GameState.STATE;
+
+/// <summary>Screens and flow (JOBS J41-J48): notifications, offer, world map pop-ups, points and dialogue, victory, timed rewards, map progress.</summary>
+public class ScreensTests : TestBase
+{
+    const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+
+    static T Win<T>(params (string f, object v)[] fields) where T : Component
+    {
+        T c = null;
+        Host.Build(() =>
+        {
+            c = (T)Fill(new GameObject(typeof(T).Name), typeof(T));
+            c.gameObject.AddComponent<UIPanel>();
+            foreach (var x in fields) Host.Set(c, x.f, x.v);
+        });
+        return c;
+    }
+
+    static Component Fill(GameObject go, Type t)
+    {
+        Component c = go.AddComponent(t);
+        foreach (FieldInfo f in t.GetFields(Own).Where(f => f.IsDefined(typeof(SerializeField))))
+        {
+            Type e = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            Func<object> make = e == typeof(GameObject) ? () => { var g = new GameObject(f.Name); g.SetActive(false); return g; }
+                : typeof(Component).IsAssignableFrom(e) ? () => Fill(new GameObject(f.Name), e) : (Func<object>)null;
+            if (make != null) Host.Set(c, f.Name, f.FieldType.IsArray ? Enumerable.Range(0, 3).Select(_ => make()).ToArray() : make());
+        }
+        return c;
+    }
+
+    static object F(object o, string f) => Host.Get(o, f);
+    static bool On(object o, string f) => (F(o, f) as GameObject ?? ((Component)F(o, f)).gameObject).activeSelf;
+    static string Tx(object o, string f) => ((UILabel)F(o, f)).text;
+    static string Shown(Component c) => string.Join(" ", c.GetType().GetFields(Own).Where(f => f.FieldType == typeof(GameObject) && ((GameObject)f.GetValue(c)).activeSelf).Select(f => f.Name));
+    static UIEnumIdentifier Id(object w) => Enum.Parse<UIEnumIdentifier>(w.GetType().Name);
+    static void Ui(params UIBaseWindow[] ws) => Make<UIManager>(null, ("windows", ws.Select(w => new { id = Id(w), window = w }).ToArray()));
+
+    static ItemsManager Items() => Make<ItemsManager>(null, ("itemDefinitions", new object[] { new { id = "arrow", stackable = true, price = 3, quantity = 4 }, new { id = "sword", price = 40 } }));
+
+    static UINotifyWindow Notify()
+    {
+        var w = Win<UINotifyWindow>();
+        Ui(w);
+        Make<NotifyManager>();
+        Host.Frame();
+        return w;
+    }
+
+    static (MapPointDomain a, MapPointDomain b, MapPointDomain c) Map()
+    {
+        Make<PersistenceManager>();
+        var c = Make<MapPointDomain>(null, ("gameState", "Ako_Dojo"), ("mapPointState", "Locked"), ("title", "Dojo"));
+        var b = Make<MapPointDomain>(null, ("gameState", "WorldMap"), ("mapPointState", "Locked"));
+        var a = Make<MapPointDomain>(null, ("gameState", "Level_A_AkoCastle"), ("inspectorLinks", new[] { b, c }), ("storylineLink", b), ("makeAvailableMapPoint", c));
+        Make<WorldMapManager>(null, ("mapPoints", new[] { a, b, c }));
+        return (a, b, c);
+    }
+
+    [Fact]
+    public void NotifyManagerShowsCentreCustomRateAndTopNotifications()
+    {
+        var w = Notify();
+        var n = NotifyManager.Instance;
+        int closed = 0;
+        n.OnCenterNotificationClose = n.OnCustomNotificationClose = n.OnRateNotificationClose = () => closed++;
+        n.ShowCenterNotification("Saved", true, "Note");
+        Assert.True(On(w, "centerContainer") && On(w, "centerTitleLabel"));
+        Assert.Equal(("Saved", "Note"), (Tx(w, "centerTextLabel"), Tx(w, "centerTitleLabel")));
+        w.OnCenterOkButtonClick();
+        var img = new GameObject().AddComponent<UITexture>();
+        img.mainTexture = new Texture2D(1, 1);
+        n.ShowCustomNotification("Found", false, "", img);
+        Assert.True(On(w, "customContainer") && !On(w, "customTitleLabel"));
+        Assert.Same(img.mainTexture, ((UITexture)F(w, "customImage")).mainTexture);
+        w.OnCustomOkButtonClick();
+        n.ShowRateNotification();
+        Assert.True(On(w, "rateContainer"));
+        w.OnRateYesButtonClick();
+        Assert.Equal("True", PlayerPrefs.GetString("Rated"));
+        Assert.Equal("", Shown(w));
+        Assert.Equal(3, closed);
+        n.ShowTopNotification("Level up", 1f);
+        n.ShowTopNotification("Level up!", 2f);
+        Time.timeScale = 0f;
+        Host.Wait(1.5f);
+        Assert.Equal((true, "Level up!"), (On(w, "topContainer"), Tx(w, "topTextLabel")));
+        Host.Wait(0.6f);
+        Assert.False(On(w, "topContainer"));
+    }
+
+    [Fact]
+    public void PushNotificationsShowOneAfterAnotherAndStopListeningWhenTheQueueEmpties()
+    {
+        var w = Notify();
+        var p = (UISimplePushNotification)F(w, "simplePushNotification");
+        Host.Set(p, "rightPosition", new Vector3(5, 0, 0));
+        var n = NotifyManager.Instance;
+        n.ShowSimplePushNotification("A", UISimplePushNotification.SimpleNotificationStartPosition.Left);
+        n.ShowSimplePushNotification("B", UISimplePushNotification.SimpleNotificationStartPosition.Right);
+        Host.Wait(1.9f);
+        Assert.Equal("A", Tx(p, "label"));
+        Host.Wait(0.2f);
+        Assert.Equal("B", Tx(p, "label"));
+        Near(new Vector3(5, 0, 0), p.transform.localPosition);
+        Host.Wait(2f);
+        Assert.False(p.gameObject.activeSelf);
+        Assert.Null(w.OnSimplePushNotificationEnd);
+        n.ShowSimplePushNotification("C", UISimplePushNotification.SimpleNotificationStartPosition.Left);
+        Assert.True(p.gameObject.activeSelf);
+        Host.Wait(2.1f);
+        Assert.Null(w.OnSimplePushNotificationEnd);
+    }
+
+    [Fact]
+    public void BackButtonConfirmsTheLastShownNotificationFirst()
+    {
+        var w = Notify();
+        var n = NotifyManager.Instance;
+        int centre = 0;
+        n.OnCenterNotificationClose = () => centre++;
+        n.ShowCenterNotification("A");
+        n.ShowCustomNotification("B", false, "", new GameObject().AddComponent<UITexture>());
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.Equal("centerContainer", Shown(w));
+        for (int i = 0; i < 2; i++)
+        {
+            Host.PressKey(KeyCode.Escape);
+            Host.Frame();
+        }
+        Assert.Equal(("", 1), (Shown(w), centre));
+        Assert.Null(w.OnCenterScrollOKButtonClick);
+    }
+
+    [Fact]
+    public void ForfeitPopUpPricesStackableItemsByTheirCollectedQuantityAndForwardsOneAnswer()
+    {
+        Host.Build(() => Host.Set(new GameObject("Player").AddComponent<PlayerController>().gameObject.AddComponent<Trader>(), "sellTag", 2f));
+        var im = Items();
+        var w = Notify();
+        var n = NotifyManager.Instance;
+        var answers = new List<bool>();
+        n.OnForfeitPopUpResponse = answers.Add;
+        n.ShowForfeitPopUp(new ForfeitManager.ForfeitDataStruct { items = new List<Item> { im.InstantiateItem("arrow"), im.InstantiateItem("sword") }, itemsDictionary = new Dictionary<string, int> { { "arrow", 10 } } });
+        Assert.True(On(w, "forfeitContainer"));
+        Assert.Equal("arrow x10 : 15\nsword x1 : 20", Tx(w, "forfeitItemsLabel"));
+        w.OnForfeitYesButtonClick();
+        n.CloseForfeitPopUp();
+        w.OnForfeitNoButtonClick();
+        Assert.False(On(w, "forfeitContainer"));
+        Assert.Equal(new[] { true }, answers);
+    }
+
+    [Fact]
+    public void OfferManagerShowsTheOfferWindow()
+    {
+        var w = Win<UIOfferWindow>();
+        Ui(w);
+        Make<OfferManager>();
+        Host.Frame();
+        Assert.False(w.gameObject.activeSelf);
+        OfferManager.Instance.ShowOfferWindow();
+        Assert.True(w.gameObject.activeSelf && w.InteractionEnabled && On(w, "offerPopup"));
+        Assert.Equal(1f, w.Panel.alpha);
+    }
+
+    [Fact]
+    public void WorldMapPopUpsOpenAndCloseThroughUIManagerAndRaiseTheirButtons()
+    {
+        var d = Win<UIWorldMapLevelDetailWindow>();
+        var u = Win<UIWorldMapUnlockLevel>();
+        var k = Win<UIWorldMapEnoughKeyWindow>();
+        var b = Win<UIWorldMapLevelBlockedWindow>();
+        var all = new UIBaseWindow[] { d, u, k, b };
+        Ui(all);
+        Host.Frame();
+        Assert.All(all, x => Assert.False(x.gameObject.activeSelf));
+        var log = new List<string>();
+        d.OnOutsideButtonFastTravelClick = () => log.Add("travel");
+        d.OnOutsideButtonCancelClick = () => log.Add("cancel");
+        u.onUnlockButtonClick = () => log.Add("unlock");
+        u.onCancelButtonClick = () => log.Add("unlock cancel");
+        u.onConfirmButtonClick = () => log.Add("confirm");
+        k.onCancelButtonClick = () => log.Add("keys cancel");
+        b.onCloseButtonClick = () => log.Add("blocked close");
+        d.ButtonFastTravelOnClick();
+        foreach (var x in all) UIManager.Instance.ShowWindow(Id(x));
+        Assert.All(all, x => Assert.True(x.gameObject.activeSelf && x.InteractionEnabled && x.Panel.alpha == 1f));
+        Assert.Equal("Title", Tx(d, "labelTitle"));
+        d.SetDetailTexts("Castle", "Night", "Storm it");
+        d.SetXpAjustment(3, 5, -20);
+        Assert.Equal("Castle Night Storm it 3 5 -20%", string.Join(" ", new[] { "labelTitle", "labelSubTitle", "labelDescription", "challengeRatingLabel", "playerLevelLabel", "xpAjustmentLabel" }.Select(f => Tx(d, f))));
+        Assert.True(On(d, "xpAjustmentContainer"));
+        d.ButtonFastTravelOnClick();
+        d.ButtonCancelOnClick();
+        u.OnUnlockButtonClick();
+        u.OnCancelButtonClick();
+        u.OnConfirmInsufficientKeysWindow();
+        k.OnCancelButtonClick();
+        b.OnCloseButtonClick();
+        UIManager.Instance.CloseWindow(UIEnumIdentifier.UIWorldMapLevelDetailWindow);
+        d.ButtonCancelOnClick();
+        Assert.Equal("travel,cancel,unlock,unlock cancel,confirm,keys cancel,blocked close", string.Join(",", log));
+        Assert.False(d.gameObject.activeSelf || On(d, "xpAjustmentContainer"));
+    }
+
+    [Fact]
+    public void WorldMapPointShowsItsStateMarksAndStars()
+    {
+        var p = Win<UIWorldMapPoint>();
+        UIWorldMapPoint clicked = null;
+        p.OnClickAction = x => clicked = x;
+        p.SetMapPointState(MPS.Locked, true, false, true);
+        p.SetNext(true);
+        Assert.Equal("goSpriteGlowNext goSpriteLockedSymbol spriteFristStarReached spriteThirdStarReached", Shown(p));
+        p.SetCurrent(true);
+        p.SetMapPointState(MPS.Open, false, true, false);
+        Assert.Equal("goSpriteOpen goSpriteCurrentArrows spriteSecondStarReached", Shown(p));
+        p.OnClick();
+        Assert.Same(p, clicked);
+    }
+
+    [Fact]
+    public void WorldMapDialogueShowsEachLineWithItsPortraitOnItsSideThenEnds()
+    {
+        var d = Win<UIWorldMapDialogueComponent>();
+        foreach (var (f, x) in new[] { ("spritePositionLeft", -4), ("spritePositionRight", 4), ("textPositionLeft", -2), ("textPositionRight", 2) })
+        {
+            ((GameObject)F(d, f)).transform.position = new Vector3(x, 1, 0);
+        }
+        var text = (UILabel)F(d, "textLabel");
+        var face = (UITexture)F(d, "ownerTexture");
+        int ended = 0;
+        d.OnDialogueEnd = () => ended++;
+        d.ConfigureExtendedDialogue(new[]
+        {
+            new WorldMapManager.DialogLineStruct { ownerSpriteName = "monk", ownerName = "Monk", text = "Go", side = 0 },
+            new WorldMapManager.DialogLineStruct { ownerSpriteName = "guard", ownerName = "Guard", text = "Halt", side = 1 },
+        });
+        Assert.False(text.enabled || face.enabled);
+        Host.Frame();
+        Assert.Equal(("Go", "Monk", "HUD/Dialogue/monk", 2f), (text.text, Tx(d, "nameLabel"), face.mainTexture.name, text.transform.position.x));
+        Near(new Vector3(-4, 1, 0), face.transform.position);
+        d.OnTap();
+        Assert.Equal(("Halt", "Guard", "HUD/Dialogue/guard", -2f), (text.text, Tx(d, "nameLabel"), face.mainTexture.name, text.transform.position.x));
+        Near(new Vector3(4, 1, 0), face.transform.position);
+        Assert.False(d.IsDone());
+        d.OnTap();
+        Assert.True(d.IsDone() && !d.gameObject.activeSelf);
+        Assert.Equal(1, ended);
+    }
+
+    [Fact]
+    public void VictoryWindowShowsStarsStatisticLinesAndTotalXpThenReplaysOrContinues()
+    {
+        GameState.state = S.Level_A_AkoCastle;
+        var stars = Enumerable.Range(0, 3).Select(i =>
+        {
+            var s = new GameObject("star").AddComponent<UISprite>();
+            var t = s.gameObject.AddComponent<TweenWidth>();
+            t.to = 90;
+            return s;
+        }).ToArray();
+        var w = Win<UIVictoryWindow>(("bigStars", stars), ("reachedStarLabelColor", Color.yellow), ("textureCharacterFilename", "Hero"));
+        Ui(w);
+        Make<PersistenceManager>();
+        Make<StatisticsManager>(null, ("basisStatistics", new[] { new { gameState = "Level_A_AkoCastle", firstStarDescription = "Kill 3", secondStarDescription = "Fast", thirdStarDescription = "Strike 4", killsNeeded = 3, strikeRunNeeded = 4, oneTimeBonusXp = 1000 } }));
+        var v = Make<VictoryManager>();
+        Host.Frame();
+        PersistenceManager.Instance.LoadStateData();
+        var st = StatisticsManager.Instance;
+        st.NewStatisticTry.Kills = 5;
+        st.TriggerStatistic(StatisticsManager.StatisticTriggerType.StrikeCounter);
+        st.TriggerStatistic(StatisticsManager.StatisticTriggerType.StrikeCounter);
+        Host.Wait(3f);
+        int continued = 0, replayed = 0;
+        v.OnContinueButtonClick = () => continued++;
+        w.OnOutsideButtonReplayClick = () => replayed++;
+        Action show = () => v.ShowVictoryWindow(VictoryManager.CheckReachedStarState(true, false), VictoryManager.CheckReachedStarState(false, true), VictoryManager.CheckReachedStarState(false, false), true);
+        show();
+        w.ButtonReplayOnClick();
+        Assert.Equal((1, false), (replayed, ((UIButton)F(w, "buttonContinue")).isEnabled));
+        w.ButtonContinueOnClick();
+        Assert.Equal((1, false), (continued, w.gameObject.activeSelf));
+        show();
+        Assert.True(w.gameObject.activeSelf && ((UIButton)F(w, "buttonContinue")).isEnabled);
+        Assert.Equal(new[] { true, true, false }, stars.Select(s => s.gameObject.activeSelf));
+        Assert.Equal((90, false), (stars[0].width, stars[0].GetComponent<TweenWidth>().enabled));
+        Assert.Equal(new[] { false, true, false }, ((GameObject[])F(w, "bigStarsFx")).Select(g => g.activeSelf));
+        Assert.Equal(new[] { true, true, false }, ((GameObject[])F(w, "smallStars")).Select(g => g.activeSelf));
+        var labels = (UILabel[])F(w, "starsLabel");
+        Assert.Equal(new[] { "Kill 3", "Fast", "Strike 4" }, labels.Select(l => l.text));
+        Assert.Equal(new[] { true, true, false }, labels.Select(l => l.color == Color.yellow));
+        var line = (UIVictoryLine[])F(w, "line");
+        Assert.Equal(("Kills", true, 1f), (Tx(line[0], "nameLabel"), On(line[0], "checkMark"), ((UISlider)F(line[0], "checkboxProgressBar")).value));
+        Assert.Equal(("Best strike", "2/4", 0.5f, "20"), (Tx(line[1], "nameLabel"), Tx(line[1], "fraction"), ((UISlider)F(line[1], "progressBar")).value, Tx(line[1], "partialXp")));
+        Assert.Equal(("Time", "3"), (Tx(line[2], "nameLabel"), Tx(line[2], "fraction")));
+        Assert.Equal("1,020", Tx(w, "totalXpLabel"));
+        Assert.Equal("HUD/Hero", ((UITexture)F(w, "characterUITexture")).mainTexture.name);
+    }
+
+    [Fact]
+    public void TimedRewardWindowShowsTimersAndTaskThenOpensTheChestIntoCardsToClaim()
+    {
+        var im = Items();
+        Map();
+        var t = Make<TimedRewardManager>(null, ("tasks", new[] { new { description = "Win {0} fights in {1}", difficultyDatas = new[] { new { difficulty = "Easy", targetGameState = "Menu", totalSteps = 1 }, new { difficulty = "Hard", targetGameState = "Ako_Dojo", totalSteps = 5 } } } }),
+            ("currentTaskDifficulty", 1), ("completedTaskSteps", 7));
+        var w = Win<UITimedRewardWindow>();
+        var anim = (Animation)F(w, "chestAnim");
+        anim.AddClip(new AnimationClip(), "Idle");
+        anim.AddClip(new AnimationClip(), "Opening");
+        Ui(w);
+        Host.Frame();
+        UIManager.Instance.ShowWindow(UIEnumIdentifier.UITimedRewardWindow);
+        w.UpdateRewards(TimedRewardManager.TimedRewardState.WaitTime, new TimeSpan(1, 2, 3, 4), TimedRewardManager.TimedRewardState.ReadyToBeCollected, new TimeSpan(5, 6, 7), t.CurrentTask, t.CurrentTaskDifficulty, t.CompletedTaskSteps);
+        Assert.Equal("containerSupplyWaitTime containerRewardChestReadyToBeCollected", Shown(w));
+        Assert.Equal("02:03:04|05:06:07|05:06:07|Hard|Win 5 fights in Dojo|5/5", string.Join("|", new[] { "supplyArriveInTime", "newDailyTaskTime", "currentDailyTaskResetTime", "currentDailyTaskDifficult", "dailyTaskDescription", "dailyTaskProgress" }.Select(f => Tx(w, f))));
+        var cards = (UITimedRewardItem[])F(w, "rewardItems");
+        w.UpdateOpenedRewardItems(new List<Item> { im.InstantiateItem("arrow"), im.InstantiateItem("sword") });
+        Assert.Equal(new[] { true, true, false }, cards.Select(c => c.gameObject.activeSelf));
+        Assert.Equal(("arrow", "4", true), (Tx(cards[0], "itemLabel"), Tx(cards[0], "quantityLabel"), ((UIGrid)F(w, "itemsGrid")).repositionNow));
+        w.ShowOpenChestPopUp();
+        var col = (BoxCollider)F(w, "rewardChestTextureCollider");
+        Assert.True(On(w, "containerOpenChest") && On(w, "dailyTaskChest") && !On(w, "supplyChest") && col.enabled && anim.IsPlaying("Idle"));
+        Time.timeScale = 0f;
+        w.OnRewardChestTap();
+        Assert.True(!col.enabled && anim.IsPlaying("Opening") && anim["Opening"].speed == 2f && ((AudioSource)F(w, "openChestSound")).isPlaying);
+        Host.Wait(1.05f);
+        Assert.True(((ParticleSystem)F(w, "chestParticles")).isPlaying && !On(cards[0], "mysteryCard"));
+        Host.Wait(1f);
+        Assert.Equal(new[] { true, true, false }, cards.Select(c => On(c, "mysteryCard")));
+        cards[0].OnCardClick();
+        cards[0].OnCardClick();
+        Host.Wait(1.1f);
+        Assert.False(On(w, "containerClaimItems"));
+        cards[1].OnCardClick();
+        Assert.True(On(cards[1], "revealedCard") && !On(cards[1], "mysteryCard"));
+        Host.Wait(1.05f);
+        Assert.True(On(w, "containerClaimItems"));
+        int raised = 0;
+        w.OnClaimButtonClick = w.OnConfirmServerConnectionMessage = () => raised++;
+        w.OnClaimButtonClicked();
+        w.ShowServerConnectionMessage();
+        w.OnConfirmButtonClick();
+        w.ShowStorageMessage();
+        Assert.True(On(w, "containerFullStorage"));
+        w.OnStorageConfirmButtonClick();
+        Assert.Equal("containerSupplyWaitTime containerRewardChestReadyToBeCollected dailyTaskChest containerServerConnection", Shown(w));
+        Assert.Equal(2, raised);
+    }
+
+    [Fact]
+    public void MapPointLinksAndProgressAreSavedAndRestored()
+    {
+        var (a, b, c) = Map();
+        Assert.Same(c, a.Links[S.Ako_Dojo]);
+        WorldMapManager.Instance.CompleteLevel(S.Level_A_AkoCastle, true, false, true);
+        var pm = PersistenceManager.Instance;
+        pm.SaveStateData();
+        a.Replay = 0;
+        a.FirstStarReached = a.ThirdStarReached = false;
+        b.MapPointStatePropertie = MPS.Locked;
+        pm.LoadStateData();
+        Assert.Equal((1, true, false, true, MPS.Open, MPS.Open), (a.Replay, a.FirstStarReached, a.SecondStarReached, a.ThirdStarReached, b.MapPointStatePropertie, c.MapPointStatePropertie));
+    }
+
+    [Fact]
+    public void CompletedLevelKeepsStarsOnceReachedAndOpensTheLinkedPoints()
+    {
+        var (a, b, c) = Map();
+        WorldMapManager.Instance.CompleteLevel(S.Level_A_AkoCastle, true, false, true);
+        WorldMapManager.Instance.CompleteLevel(S.Level_A_AkoCastle, false, true, false);
+        Assert.Equal((2, 3, MPS.Open, MPS.Open), (a.Replay, a.Stars, b.MapPointStatePropertie, c.MapPointStatePropertie));
+    }
+
+    [Fact]
+    public void MissingOrUnparsableSavedValuesGiveTheDefaults()
+    {
+        var (_, _, c) = Map();
+        c.Replay = 4;
+        c.FirstStarReached = true;
+        c.PopulatePersistenceData(new Dictionary<string, string> { { "mapPointState", "Gone" }, { "replay", "many" }, { "secondStarReached", "True" } });
+        Assert.Equal((MPS.Open, 0, false, true), (c.MapPointStatePropertie, c.Replay, c.FirstStarReached, c.SecondStarReached));
+    }
+}
