@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Program
 {
-    private const string Help = "commands: new, continue, god, arena, options, close, signin, like, yes, no, back, pause, resume, restart, menu, skip, wait, status, quit";
+    private const string Help = "commands: new, continue, god, arena, options, close, signin, like, yes, no, back, pause, resume, restart, menu, skip, coin, exit, wait, status, quit";
 
     public static void Main()
     {
@@ -42,21 +42,22 @@ public static class Program
         switch (command)
         {
             case "new": menu?.ButtonNewGameOnClick(); Find<UIOptionsWindow>()?.ButtonNewGameOnClick(); break;
-            case "continue": menu?.ButtonContinueOnClick(); break;
+            case "continue": menu?.ButtonContinueOnClick(); Find<UIVictoryWindow>()?.ButtonContinueOnClick(); break;
             case "god": menu?.ButtonGodNewGameOnClick(); break;
             case "arena": menu?.ButtonArenaOnClick(); break;
             case "options": menu?.ButtonOptionsOnClick(); break;
             case "close": Find<UIOptionsWindow>()?.ButtonCloseOnClick(); break;
             case "signin": menu?.ButtonFacebookOnClick(); break;
             case "like": menu?.ButtonFbLikeOnClick(); break;
-            case "yes": if (exitDialog) menu.ButtonExitYesOnClick(); else menu?.ButtonFBSignInYesOnClick(); break;
-            case "no": if (exitDialog) menu.ButtonExitNoOnClick(); else menu?.ButtonFBSignInNoOnClick(); break;
+            case "yes": if (exitDialog) menu.ButtonExitYesOnClick(); else menu?.ButtonFBSignInYesOnClick(); Find<UINotifyWindow>()?.OnForfeitYesButtonClick(); break;
+            case "no": if (exitDialog) menu.ButtonExitNoOnClick(); else menu?.ButtonFBSignInNoOnClick(); Find<UINotifyWindow>()?.OnForfeitNoButtonClick(); break;
             case "back": Host.PressKey(KeyCode.Escape); break;
             case "pause": HudManager.Instance?.OnPauseButtonClicked(); break;
             case "resume": pause?.ButtonResumeOnClick(); break;
             case "restart": pause?.ButtonRestartOnClick(); break;
             case "menu": pause?.ButtonMainMenuOnClick(); break;
-            case "skip": Find<PortalToNextSceneComponent>()?.SendMessage("OnTriggerEnter", GameObject.FindGameObjectWithTag("Player").GetComponent<Collider>()); break;
+            case "skip": case "exit": Find<PortalToNextSceneComponent>()?.SendMessage("OnTriggerEnter", GameObject.FindGameObjectWithTag("Player").GetComponent<Collider>()); break;
+            case "coin": PlayerController.Instance?.GetCharacterComponent().Backpack.Pack(ItemsManager.Instance.InstantiateItem("Coin")); break;
             case "wait": case "status": break;
             default: return false;
         }
@@ -75,6 +76,9 @@ public static class Program
             Console.WriteLine($"  menu: continue {(((UIButton)Host.Get(menu, "buttonContinue")).isEnabled ? "on" : "off")}, new game {(((UIButton)Host.Get(menu, "buttonNewGame")).isEnabled ? "on" : "off")}, " +
                 $"{((UILabel)Host.Get(menu, "versionLabel")).text}; open: {string.Join(", ", dialogs)}");
         }
+        UINotifyWindow notify = Find<UINotifyWindow>();
+        var parts = new[] { "forfeitContainer", "centerContainer", "customContainer", "topContainer", "rateContainer" }.Where(p => ((GameObject)Host.Get(notify, p)).activeSelf);
+        if (notify != null && parts.Any()) Console.WriteLine($"  notifications: {string.Join(", ", parts)}");
         if (PlayerController.Instance != null) Console.WriteLine($"  player at {PlayerController.Instance.transform.position}, time scale {Time.timeScale}");
         if (Application.QuitRequested) Console.WriteLine("  the game quits");
     }

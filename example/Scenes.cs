@@ -47,13 +47,15 @@ public static class Scenes
             var point = Add<MapPointDomain>("MapPoint_Level_A", ("gameState", GameState.STATE.Level_A_AkoCastle), ("title", "Ako Castle"), ("inspectorLinks", new MapPointDomain[0]));
             point.transform.SetParent(root.transform, false);
             Host.Set(root.AddComponent<WorldMapManager>(), "mapPoints", new[] { point });
-            Host.Set(root.AddComponent<StatisticsManager>(), "basisStatistics", new BasisStatistic[0]);
+            var basis = new { gameState = GameState.STATE.Level_A_AkoCastle, firstStarDescription = "Defeat 2 enemies", secondStarDescription = "Finish within 60 s",
+                thirdStarDescription = "Strike 5 times in a row", killsNeeded = 2, maxTime = 60f, strikeRunNeeded = 5, oneTimeBonusXp = 50 };
+            Host.Set(root.AddComponent<StatisticsManager>(), "basisStatistics", new[] { basis });
             var task = new { description = "Complete {1} {0} time(s)", difficultyDatas = new[] { new { targetGameState = GameState.STATE.Level_A_AkoCastle, totalSteps = 1 } } };
             Host.Set(root.AddComponent<TimedRewardManager>(), "tasks", new[] { task });
             root.AddComponent<TimeScaleManager>();
             root.AddComponent<GameManager>();
             Host.Set(root.AddComponent<ProgressionManager>(), "xpToReachLevel", new[] { 0f, 0f, 100f, 300f });
-            Host.Set(root.AddComponent<ItemsManager>(), "itemDefinitions", new ItemData[0]);
+            Host.Set(root.AddComponent<ItemsManager>(), "itemDefinitions", new[] { new { id = "Coin", stackable = true, quantity = 5, price = 2 } });
             root.AddComponent<NotifyManager>();
         });
         return root;
@@ -73,10 +75,16 @@ public static class Scenes
         Fill(ui);
     }
 
-    /// <summary>The first level: the player, its spawn points, the HUD and the pause.</summary>
+    /// <summary>The first level: the player, its spawn points, the HUD, the pause and the exit to the world map.</summary>
     private static void Level()
     {
-        Windows(Add<UIPauseWindow>("UIPauseWindow"));
+        var victory = Add<UIVictoryWindow>("UIVictoryWindow");
+        Windows(Add<UIPauseWindow>("UIPauseWindow"), victory);
+        foreach (UISprite star in (UISprite[])Host.Get(victory, "bigStars")) star.gameObject.AddComponent<TweenWidth>();
+        foreach (UIVictoryLine line in (UIVictoryLine[])Host.Get(victory, "line")) Fill(line);
+        Add<VictoryManager>("VictoryManager");
+        Add<PortalToNextSceneComponent>("Exit", ("showForfeitPopUp", true), ("completeLevel", true), ("showVictoryWindow", true), ("goToWorldMap", true),
+            ("insideEntrancePosition", new Vector3(0, 0, -2))).gameObject.AddComponent<BoxCollider>();
         GameObject player = new GameObject("Player") { tag = "Player" };
         player.AddComponent<BoxCollider>();
         player.AddComponent<NavMeshAgent>();
@@ -110,7 +118,7 @@ public static class Scenes
         foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly).Where(f => f.IsDefined(typeof(SerializeField)) || f.IsPublic))
         {
             Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-            if (f.GetValue(c) != null || !(t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))) continue;
+            if ((f.GetValue(c) is Array a0 ? a0.Length > 0 : f.GetValue(c) != null) || !(t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))) continue;
             Func<int, object> make = i =>
             {
                 var go = new GameObject(f.Name + i);

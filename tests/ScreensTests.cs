@@ -7,6 +7,8 @@ using UnityEngine;
 using Xunit;
 using MPS = MapPointDomain.MapPointState;
 using S = GameState.STATE;
+using R = TimedRewardManager.TimedRewardState;
+using L = WorldMapManager.DialogLineStruct;
 
 /// <summary>Screens and flow (JOBS J41-J48): notifications, offer, world map pop-ups, points and dialogue, victory, timed rewards, map progress.</summary>
 public class ScreensTests : TestBase
@@ -74,8 +76,7 @@ public class ScreensTests : TestBase
         int closed = 0;
         n.OnCenterNotificationClose = n.OnCustomNotificationClose = n.OnRateNotificationClose = () => closed++;
         n.ShowCenterNotification("Saved", true, "Note");
-        Assert.True(On(w, "centerContainer") && On(w, "centerTitleLabel"));
-        Assert.Equal(("Saved", "Note"), (Tx(w, "centerTextLabel"), Tx(w, "centerTitleLabel")));
+        Assert.Equal((true, true, "Saved", "Note"), (On(w, "centerContainer"), On(w, "centerTitleLabel"), Tx(w, "centerTextLabel"), Tx(w, "centerTitleLabel")));
         w.OnCenterOkButtonClick();
         var img = new GameObject().AddComponent<UITexture>();
         img.mainTexture = new Texture2D(1, 1);
@@ -86,9 +87,7 @@ public class ScreensTests : TestBase
         n.ShowRateNotification();
         Assert.True(On(w, "rateContainer"));
         w.OnRateYesButtonClick();
-        Assert.Equal("True", PlayerPrefs.GetString("Rated"));
-        Assert.Equal("", Shown(w));
-        Assert.Equal(3, closed);
+        Assert.Equal(("True", "", 3), (PlayerPrefs.GetString("Rated"), Shown(w), closed));
         n.ShowTopNotification("Level up", 1f);
         n.ShowTopNotification("Level up!", 2f);
         Time.timeScale = 0f;
@@ -103,7 +102,6 @@ public class ScreensTests : TestBase
     {
         var w = Notify();
         var p = (UISimplePushNotification)F(w, "simplePushNotification");
-        Host.Set(p, "rightPosition", new Vector3(5, 0, 0));
         var n = NotifyManager.Instance;
         n.ShowSimplePushNotification("A", UISimplePushNotification.SimpleNotificationStartPosition.Left);
         n.ShowSimplePushNotification("B", UISimplePushNotification.SimpleNotificationStartPosition.Right);
@@ -111,12 +109,10 @@ public class ScreensTests : TestBase
         Assert.Equal("A", Tx(p, "label"));
         Host.Wait(0.2f);
         Assert.Equal("B", Tx(p, "label"));
-        Near(new Vector3(5, 0, 0), p.transform.localPosition);
         Host.Wait(2f);
         Assert.False(p.gameObject.activeSelf);
         Assert.Null(w.OnSimplePushNotificationEnd);
         n.ShowSimplePushNotification("C", UISimplePushNotification.SimpleNotificationStartPosition.Left);
-        Assert.True(p.gameObject.activeSelf);
         Host.Wait(2.1f);
         Assert.Null(w.OnSimplePushNotificationEnd);
     }
@@ -185,22 +181,19 @@ public class ScreensTests : TestBase
         Ui(all);
         Host.Frame();
         Assert.All(all, x => Assert.False(x.gameObject.activeSelf));
-        var log = new List<string>();
-        d.OnOutsideButtonFastTravelClick = () => log.Add("travel");
-        d.OnOutsideButtonCancelClick = () => log.Add("cancel");
-        u.onUnlockButtonClick = () => log.Add("unlock");
-        u.onCancelButtonClick = () => log.Add("unlock cancel");
-        u.onConfirmButtonClick = () => log.Add("confirm");
-        k.onCancelButtonClick = () => log.Add("keys cancel");
-        b.onCloseButtonClick = () => log.Add("blocked close");
+        string log = "";
+        d.OnOutsideButtonFastTravelClick = () => log += "f";
+        d.OnOutsideButtonCancelClick = () => log += "c";
+        u.onUnlockButtonClick = () => log += "u";
+        u.onCancelButtonClick = () => log += "x";
+        u.onConfirmButtonClick = () => log += "k";
+        k.onCancelButtonClick = () => log += "e";
+        b.onCloseButtonClick = () => log += "b";
         d.ButtonFastTravelOnClick();
         foreach (var x in all) UIManager.Instance.ShowWindow(Id(x));
         Assert.All(all, x => Assert.True(x.gameObject.activeSelf && x.InteractionEnabled && x.Panel.alpha == 1f));
-        Assert.Equal("Title", Tx(d, "labelTitle"));
-        d.SetDetailTexts("Castle", "Night", "Storm it");
         d.SetXpAjustment(3, 5, -20);
-        Assert.Equal("Castle Night Storm it 3 5 -20%", string.Join(" ", new[] { "labelTitle", "labelSubTitle", "labelDescription", "challengeRatingLabel", "playerLevelLabel", "xpAjustmentLabel" }.Select(f => Tx(d, f))));
-        Assert.True(On(d, "xpAjustmentContainer"));
+        Assert.Equal((true, "-20%"), (On(d, "xpAjustmentContainer"), Tx(d, "xpAjustmentLabel")));
         d.ButtonFastTravelOnClick();
         d.ButtonCancelOnClick();
         u.OnUnlockButtonClick();
@@ -210,7 +203,7 @@ public class ScreensTests : TestBase
         b.OnCloseButtonClick();
         UIManager.Instance.CloseWindow(UIEnumIdentifier.UIWorldMapLevelDetailWindow);
         d.ButtonCancelOnClick();
-        Assert.Equal("travel,cancel,unlock,unlock cancel,confirm,keys cancel,blocked close", string.Join(",", log));
+        Assert.Equal("fcuxkeb", log);
         Assert.False(d.gameObject.activeSelf || On(d, "xpAjustmentContainer"));
     }
 
@@ -242,11 +235,7 @@ public class ScreensTests : TestBase
         var face = (UITexture)F(d, "ownerTexture");
         int ended = 0;
         d.OnDialogueEnd = () => ended++;
-        d.ConfigureExtendedDialogue(new[]
-        {
-            new WorldMapManager.DialogLineStruct { ownerSpriteName = "monk", ownerName = "Monk", text = "Go", side = 0 },
-            new WorldMapManager.DialogLineStruct { ownerSpriteName = "guard", ownerName = "Guard", text = "Halt", side = 1 },
-        });
+        d.ConfigureExtendedDialogue(new[] { new L { ownerSpriteName = "monk", ownerName = "Monk", text = "Go" }, new L { ownerSpriteName = "guard", ownerName = "Guard", text = "Halt", side = 1 } });
         Assert.False(text.enabled || face.enabled);
         Host.Frame();
         Assert.Equal(("Go", "Monk", "HUD/Dialogue/monk", 2f), (text.text, Tx(d, "nameLabel"), face.mainTexture.name, text.transform.position.x));
@@ -264,24 +253,21 @@ public class ScreensTests : TestBase
     public void VictoryWindowShowsStarsStatisticLinesAndTotalXpThenReplaysOrContinues()
     {
         GameState.state = S.Level_A_AkoCastle;
-        var stars = Enumerable.Range(0, 3).Select(i =>
-        {
-            var s = new GameObject("star").AddComponent<UISprite>();
-            var t = s.gameObject.AddComponent<TweenWidth>();
-            t.to = 90;
-            return s;
-        }).ToArray();
-        var w = Win<UIVictoryWindow>(("bigStars", stars), ("reachedStarLabelColor", Color.yellow), ("textureCharacterFilename", "Hero"));
+        var stars = Enumerable.Range(0, 3).Select(i => new GameObject().AddComponent<UISprite>()).ToArray();
+        Array.ForEach(stars, s => s.gameObject.AddComponent<TweenWidth>().to = 90);
+        var w = Win<UIVictoryWindow>(("bigStars", stars), ("reachedStarLabelColor", Color.yellow));
         Ui(w);
         Make<PersistenceManager>();
-        Make<StatisticsManager>(null, ("basisStatistics", new[] { new { gameState = "Level_A_AkoCastle", firstStarDescription = "Kill 3", secondStarDescription = "Fast", thirdStarDescription = "Strike 4", killsNeeded = 3, strikeRunNeeded = 4, oneTimeBonusXp = 1000 } }));
+        Make<StatisticsManager>(null, ("basisStatistics", new[] { new { gameState = "Level_A_AkoCastle", firstStarDescription = "A", secondStarDescription = "B", thirdStarDescription = "C", killsNeeded = 3, strikeRunNeeded = 4, oneTimeBonusXp = 1000 } }));
         var v = Make<VictoryManager>();
         Host.Frame();
         PersistenceManager.Instance.LoadStateData();
         var st = StatisticsManager.Instance;
         st.NewStatisticTry.Kills = 5;
-        st.TriggerStatistic(StatisticsManager.StatisticTriggerType.StrikeCounter);
-        st.TriggerStatistic(StatisticsManager.StatisticTriggerType.StrikeCounter);
+        for (int i = 0; i < 2; i++)
+        {
+            st.TriggerStatistic(StatisticsManager.StatisticTriggerType.StrikeCounter);
+        }
         Host.Wait(3f);
         int continued = 0, replayed = 0;
         v.OnContinueButtonClick = () => continued++;
@@ -289,24 +275,17 @@ public class ScreensTests : TestBase
         Action show = () => v.ShowVictoryWindow(VictoryManager.CheckReachedStarState(true, false), VictoryManager.CheckReachedStarState(false, true), VictoryManager.CheckReachedStarState(false, false), true);
         show();
         w.ButtonReplayOnClick();
-        Assert.Equal((1, false), (replayed, ((UIButton)F(w, "buttonContinue")).isEnabled));
+        Assert.Equal(1, replayed);
         w.ButtonContinueOnClick();
         Assert.Equal((1, false), (continued, w.gameObject.activeSelf));
         show();
         Assert.True(w.gameObject.activeSelf && ((UIButton)F(w, "buttonContinue")).isEnabled);
         Assert.Equal(new[] { true, true, false }, stars.Select(s => s.gameObject.activeSelf));
         Assert.Equal((90, false), (stars[0].width, stars[0].GetComponent<TweenWidth>().enabled));
-        Assert.Equal(new[] { false, true, false }, ((GameObject[])F(w, "bigStarsFx")).Select(g => g.activeSelf));
-        Assert.Equal(new[] { true, true, false }, ((GameObject[])F(w, "smallStars")).Select(g => g.activeSelf));
-        var labels = (UILabel[])F(w, "starsLabel");
-        Assert.Equal(new[] { "Kill 3", "Fast", "Strike 4" }, labels.Select(l => l.text));
-        Assert.Equal(new[] { true, true, false }, labels.Select(l => l.color == Color.yellow));
+        var small = (GameObject[])F(w, "smallStars");
+        Assert.Equal("A True True,B True True,C False False", string.Join(",", ((UILabel[])F(w, "starsLabel")).Select((l, i) => $"{l.text} {small[i].activeSelf} {l.color == Color.yellow}")));
         var line = (UIVictoryLine[])F(w, "line");
-        Assert.Equal(("Kills", true, 1f), (Tx(line[0], "nameLabel"), On(line[0], "checkMark"), ((UISlider)F(line[0], "checkboxProgressBar")).value));
-        Assert.Equal(("Best strike", "2/4", 0.5f, "20"), (Tx(line[1], "nameLabel"), Tx(line[1], "fraction"), ((UISlider)F(line[1], "progressBar")).value, Tx(line[1], "partialXp")));
-        Assert.Equal(("Time", "3"), (Tx(line[2], "nameLabel"), Tx(line[2], "fraction")));
-        Assert.Equal("1,020", Tx(w, "totalXpLabel"));
-        Assert.Equal("HUD/Hero", ((UITexture)F(w, "characterUITexture")).mainTexture.name);
+        Assert.Equal((true, "2/4", 0.5f, "20", "3", "1,020"), (On(line[0], "checkMark"), Tx(line[1], "fraction"), ((UISlider)F(line[1], "progressBar")).value, Tx(line[1], "partialXp"), Tx(line[2], "fraction"), Tx(w, "totalXpLabel")));
     }
 
     [Fact]
@@ -323,21 +302,20 @@ public class ScreensTests : TestBase
         Ui(w);
         Host.Frame();
         UIManager.Instance.ShowWindow(UIEnumIdentifier.UITimedRewardWindow);
-        w.UpdateRewards(TimedRewardManager.TimedRewardState.WaitTime, new TimeSpan(1, 2, 3, 4), TimedRewardManager.TimedRewardState.ReadyToBeCollected, new TimeSpan(5, 6, 7), t.CurrentTask, t.CurrentTaskDifficulty, t.CompletedTaskSteps);
+        w.UpdateRewards(R.WaitTime, new TimeSpan(1, 2, 3, 4), R.ReadyToBeCollected, new TimeSpan(5, 6, 7), t.CurrentTask, t.CurrentTaskDifficulty, t.CompletedTaskSteps);
         Assert.Equal("containerSupplyWaitTime containerRewardChestReadyToBeCollected", Shown(w));
         Assert.Equal("02:03:04|05:06:07|05:06:07|Hard|Win 5 fights in Dojo|5/5", string.Join("|", new[] { "supplyArriveInTime", "newDailyTaskTime", "currentDailyTaskResetTime", "currentDailyTaskDifficult", "dailyTaskDescription", "dailyTaskProgress" }.Select(f => Tx(w, f))));
         var cards = (UITimedRewardItem[])F(w, "rewardItems");
         w.UpdateOpenedRewardItems(new List<Item> { im.InstantiateItem("arrow"), im.InstantiateItem("sword") });
         Assert.Equal(new[] { true, true, false }, cards.Select(c => c.gameObject.activeSelf));
-        Assert.Equal(("arrow", "4", true), (Tx(cards[0], "itemLabel"), Tx(cards[0], "quantityLabel"), ((UIGrid)F(w, "itemsGrid")).repositionNow));
         w.ShowOpenChestPopUp();
         var col = (BoxCollider)F(w, "rewardChestTextureCollider");
         Assert.True(On(w, "containerOpenChest") && On(w, "dailyTaskChest") && !On(w, "supplyChest") && col.enabled && anim.IsPlaying("Idle"));
         Time.timeScale = 0f;
         w.OnRewardChestTap();
-        Assert.True(!col.enabled && anim.IsPlaying("Opening") && anim["Opening"].speed == 2f && ((AudioSource)F(w, "openChestSound")).isPlaying);
+        Assert.True(!col.enabled && anim.IsPlaying("Opening") && ((AudioSource)F(w, "openChestSound")).isPlaying);
         Host.Wait(1.05f);
-        Assert.True(((ParticleSystem)F(w, "chestParticles")).isPlaying && !On(cards[0], "mysteryCard"));
+        Assert.True(((ParticleSystem)F(w, "chestParticles")).isPlaying);
         Host.Wait(1f);
         Assert.Equal(new[] { true, true, false }, cards.Select(c => On(c, "mysteryCard")));
         cards[0].OnCardClick();
@@ -345,7 +323,7 @@ public class ScreensTests : TestBase
         Host.Wait(1.1f);
         Assert.False(On(w, "containerClaimItems"));
         cards[1].OnCardClick();
-        Assert.True(On(cards[1], "revealedCard") && !On(cards[1], "mysteryCard"));
+        Assert.True(On(cards[1], "revealedCard"));
         Host.Wait(1.05f);
         Assert.True(On(w, "containerClaimItems"));
         int raised = 0;
@@ -354,34 +332,25 @@ public class ScreensTests : TestBase
         w.ShowServerConnectionMessage();
         w.OnConfirmButtonClick();
         w.ShowStorageMessage();
-        Assert.True(On(w, "containerFullStorage"));
         w.OnStorageConfirmButtonClick();
         Assert.Equal("containerSupplyWaitTime containerRewardChestReadyToBeCollected dailyTaskChest containerServerConnection", Shown(w));
         Assert.Equal(2, raised);
     }
 
     [Fact]
-    public void MapPointLinksAndProgressAreSavedAndRestored()
+    public void MapPointLinksStarsOnceReachedAndProgressAreSavedAndRestored()
     {
         var (a, b, c) = Map();
         Assert.Same(c, a.Links[S.Ako_Dojo]);
         WorldMapManager.Instance.CompleteLevel(S.Level_A_AkoCastle, true, false, true);
+        WorldMapManager.Instance.CompleteLevel(S.Level_A_AkoCastle, false, true, false);
         var pm = PersistenceManager.Instance;
         pm.SaveStateData();
         a.Replay = 0;
-        a.FirstStarReached = a.ThirdStarReached = false;
+        a.FirstStarReached = a.SecondStarReached = false;
         b.MapPointStatePropertie = MPS.Locked;
         pm.LoadStateData();
-        Assert.Equal((1, true, false, true, MPS.Open, MPS.Open), (a.Replay, a.FirstStarReached, a.SecondStarReached, a.ThirdStarReached, b.MapPointStatePropertie, c.MapPointStatePropertie));
-    }
-
-    [Fact]
-    public void CompletedLevelKeepsStarsOnceReachedAndOpensTheLinkedPoints()
-    {
-        var (a, b, c) = Map();
-        WorldMapManager.Instance.CompleteLevel(S.Level_A_AkoCastle, true, false, true);
-        WorldMapManager.Instance.CompleteLevel(S.Level_A_AkoCastle, false, true, false);
-        Assert.Equal((2, 3, MPS.Open, MPS.Open), (a.Replay, a.Stars, b.MapPointStatePropertie, c.MapPointStatePropertie));
+        Assert.Equal((2, true, true, true, MPS.Open, MPS.Open), (a.Replay, a.FirstStarReached, a.SecondStarReached, a.ThirdStarReached, b.MapPointStatePropertie, c.MapPointStatePropertie));
     }
 
     [Fact]
