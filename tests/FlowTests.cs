@@ -120,7 +120,7 @@ public class FlowTests : TestBase
         Press("yes");
         Assert.Equal("Level_A_AkoCastle", SceneManager.GetActiveScene().name);
         Assert.Equal(0.3f, AudioListener.volume);
-        Assert.Equal(0, PlayerController.Instance.GetCharacterComponent().Backpack.Items.Count);
+        Assert.Empty(PlayerController.Instance.GetCharacterComponent().Backpack.Items);
         Press("pause");
         Program.Command("menu");
         Assert.Contains(DeltaDNA.DDNA.Instance.QueuedEvents, e => e.name == "playerAbandonedLevel");

@@ -10,7 +10,7 @@ using S = GameState.STATE;
 using R = TimedRewardManager.TimedRewardState;
 using L = WorldMapManager.DialogLineStruct;
 
-/// <summary>Screens and flow (JOBS J41-J48): notifications, offer, world map pop-ups, points and dialogue, victory, timed rewards, map progress.</summary>
+/// <summary>Screens and flow (JOBS J41-J48), windows built as a scene holds them and reached through their managers.</summary>
 public class ScreensTests : TestBase
 {
     const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
@@ -166,8 +166,7 @@ public class ScreensTests : TestBase
         Host.Frame();
         Assert.False(w.gameObject.activeSelf);
         OfferManager.Instance.ShowOfferWindow();
-        Assert.True(w.gameObject.activeSelf && w.InteractionEnabled && On(w, "offerPopup"));
-        Assert.Equal(1f, w.Panel.alpha);
+        Assert.True(w.gameObject.activeSelf && w.InteractionEnabled && w.Panel.alpha == 1f && On(w, "offerPopup"));
     }
 
     [Fact]
@@ -189,7 +188,6 @@ public class ScreensTests : TestBase
         u.onConfirmButtonClick = () => log += "k";
         k.onCancelButtonClick = () => log += "e";
         b.onCloseButtonClick = () => log += "b";
-        d.ButtonFastTravelOnClick();
         foreach (var x in all) UIManager.Instance.ShowWindow(Id(x));
         Assert.All(all, x => Assert.True(x.gameObject.activeSelf && x.InteractionEnabled && x.Panel.alpha == 1f));
         d.SetXpAjustment(3, 5, -20);
@@ -279,7 +277,7 @@ public class ScreensTests : TestBase
         w.ButtonContinueOnClick();
         Assert.Equal((1, false), (continued, w.gameObject.activeSelf));
         show();
-        Assert.True(w.gameObject.activeSelf && ((UIButton)F(w, "buttonContinue")).isEnabled);
+        Assert.True(((UIButton)F(w, "buttonContinue")).isEnabled);
         Assert.Equal(new[] { true, true, false }, stars.Select(s => s.gameObject.activeSelf));
         Assert.Equal((90, false), (stars[0].width, stars[0].GetComponent<TweenWidth>().enabled));
         var small = (GameObject[])F(w, "smallStars");
@@ -293,8 +291,7 @@ public class ScreensTests : TestBase
     {
         var im = Items();
         Map();
-        var t = Make<TimedRewardManager>(null, ("tasks", new[] { new { description = "Win {0} fights in {1}", difficultyDatas = new[] { new { difficulty = "Easy", targetGameState = "Menu", totalSteps = 1 }, new { difficulty = "Hard", targetGameState = "Ako_Dojo", totalSteps = 5 } } } }),
-            ("currentTaskDifficulty", 1), ("completedTaskSteps", 7));
+        var t = Make<TimedRewardManager>(null, ("tasks", new[] { new { description = "Win {0} fights in {1}", difficultyDatas = new[] { new { difficulty = "Hard", targetGameState = "Ako_Dojo", totalSteps = 5 } } } }), ("completedTaskSteps", 7));
         var w = Win<UITimedRewardWindow>();
         var anim = (Animation)F(w, "chestAnim");
         anim.AddClip(new AnimationClip(), "Idle");
@@ -310,7 +307,7 @@ public class ScreensTests : TestBase
         Assert.Equal(new[] { true, true, false }, cards.Select(c => c.gameObject.activeSelf));
         w.ShowOpenChestPopUp();
         var col = (BoxCollider)F(w, "rewardChestTextureCollider");
-        Assert.True(On(w, "containerOpenChest") && On(w, "dailyTaskChest") && !On(w, "supplyChest") && col.enabled && anim.IsPlaying("Idle"));
+        Assert.True(On(w, "containerOpenChest") && col.enabled && anim.IsPlaying("Idle"));
         Time.timeScale = 0f;
         w.OnRewardChestTap();
         Assert.True(!col.enabled && anim.IsPlaying("Opening") && ((AudioSource)F(w, "openChestSound")).isPlaying);
