@@ -72,6 +72,9 @@ public class FlowTests : TestBase
         Assert.Equal("50", ((UILabel)Host.Get(victory, "totalXpLabel")).text);
         MapPointDomain point = WorldMapManager.Instance.MapPoints[GameState.STATE.Level_A_AkoCastle];
         Assert.Equal((1, 1), (point.Replay, point.Stars));
+        var portal = Find<PortalToNextSceneComponent>();
+        portal.SendMessage("OnDrawGizmosSelected");
+        Assert.Equal(new[] { (new Vector3(0, 0.2f, -2), Color.green), (new Vector3(0, 0.2f, 0), Color.red) }, Gizmos.Draws.Select(d => (d.center, d.color)));
         Press("continue");
         Assert.Equal("WorldMap", SceneManager.GetActiveScene().name);
         Assert.Equal(1, WorldMapManager.Instance.MapPoints[GameState.STATE.Level_A_AkoCastle].Replay);
