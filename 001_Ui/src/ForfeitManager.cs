@@ -56,6 +56,11 @@ public class ForfeitManager : MonoBehaviour
         {
             instance = null;
         }
+        if (PersistenceManager.Instance != null)
+        {
+            PersistenceManager.Instance.OnWillSaveStateData -= OnWillSaveStateData;
+            PersistenceManager.Instance.OnStateDataLoadFinish -= ClearItems;
+        }
     }
 
     /// <summary>

@@ -16,7 +16,6 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public string spriteName;
 }
 
 public class UITexture : UIWidget

@@ -37,7 +37,6 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public void Move(Vector3 offset) => this.transform.position += offset;
 
         private void Update()
         {

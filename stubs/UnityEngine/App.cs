@@ -15,7 +15,6 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static string version = "1.0";
         public static string identifier = "com.example.game";
-        public static bool isEditor => false;
         public static bool isPlaying => true;
         public static readonly List<string> OpenedUrls = new List<string>();
         public static bool QuitRequested;
@@ -53,7 +52,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
     }
 
     public static class Debug
@@ -66,7 +64,6 @@ namespace UnityEngine
         public static void Log(object message, Object context = null) => Write("", message);
         public static void LogWarning(object message, Object context = null) => Write("[Warning] ", message);
         public static void LogError(object message, Object context = null) => Write("[Error] ", message);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
     }
 
     public static class PlayerPrefs
@@ -104,7 +101,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Prefs[key] = value;
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) => Prefs.Remove(key);
-        public static void DeleteAll() => Prefs.Clear();
 
         public static void Save()
         {

@@ -109,7 +109,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 
@@ -155,7 +154,6 @@ namespace UnityEngine
                 if (this.awoken && !this.destroyed && this.go.activeInHierarchy) Host.Run(() => Host.Call(this, value ? "OnEnable" : "OnDisable"));
             }
         }
-        public bool isActiveAndEnabled => this.m_Enabled && this.go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -176,8 +174,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -229,7 +225,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => this.m_LocalPosition; set => this.m_LocalPosition = value; }
         public Quaternion localRotation { get => this.m_LocalRotation; set => this.m_LocalRotation = value; }
         public Vector3 localScale { get => this.m_LocalScale; set => this.m_LocalScale = value; }
-        public Vector3 localEulerAngles { get => this.m_LocalRotation.eulerAngles; set => this.m_LocalRotation = Quaternion.Euler(value); }
         public Vector3 eulerAngles { get => this.rotation.eulerAngles; set => this.rotation = Quaternion.Euler(value); }
         public Vector3 position
         {
@@ -253,7 +248,6 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
         }
         public Vector3 TransformDirection(Vector3 d) => this.rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(this.rotation) * d;
 
         public Transform parent { get => this.m_Parent; set => this.SetParent(value, true); }
         public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -273,8 +267,6 @@ namespace UnityEngine
             }
         }
         public Transform root => this.m_Parent != null ? this.m_Parent.root : this;
-        public int childCount => this.children.Count;
-        public Transform GetChild(int index) => this.children[index];
         public Transform Find(string name) => this.children.FirstOrDefault(c => c.name == name);
         public bool IsChildOf(Transform p) => this == p || (this.m_Parent != null && this.m_Parent.IsChildOf(p));
         public IEnumerator GetEnumerator() => this.children.ToList().GetEnumerator();
@@ -309,7 +301,6 @@ namespace UnityEngine
         [SerializeField]
         private bool m_Enabled = true;
         public bool enabled { get => this.m_Enabled; set => this.m_Enabled = value; }
-        public bool isTrigger;
         public virtual Bounds bounds => new Bounds(this.transform.position, Vector3.zero);
     }
 
@@ -339,7 +330,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = -1;
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Raycast(origin, direction, out RaycastHit _, maxDistance, layerMask);

@@ -12,11 +12,8 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => Get<bool>(name);
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => Get<float>(name);
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
     }
 
     public class AnimationClip : Object { }
@@ -70,7 +67,6 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
         public void Clear() => particleCount = 0;
-        public void Emit(int count) => particleCount += count;
     }
 
     public class AudioClip : Object { }

@@ -68,15 +68,11 @@ namespace UnityEngine
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         public bool HasProperty(string name) => this.values.ContainsKey(name);
         public void SetFloat(string name, float value) => this.values[name] = value;
         public float GetFloat(string name) => Get(name, 0f);
         public void SetColor(string name, Color value) => this.values[name] = value;
         public Color GetColor(string name) => Get(name, default(Color));
-        public void SetVector(string name, Vector4 value) => this.values[name] = value;
-        public Vector4 GetVector(string name) => Get(name, default(Vector4));
         public void SetTexture(string name, Texture value) => this.values[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTextureOffset(string name, Vector2 value) => this.values[name + "\0offset"] = value;
@@ -210,10 +206,6 @@ namespace UnityEngine
         public static Color color = Color.white;
         public static readonly List<(string kind, Vector3 center, Vector3 size, Color color)> Draws = new List<(string, Vector3, Vector3, Color)>();
         public static void DrawCube(Vector3 center, Vector3 size) => Draws.Add(("Cube", center, size, color));
-        public static void DrawWireCube(Vector3 center, Vector3 size) => Draws.Add(("WireCube", center, size, color));
-        public static void DrawSphere(Vector3 center, float radius) => Draws.Add(("Sphere", center, Vector3.one * radius, color));
-        public static void DrawWireSphere(Vector3 center, float radius) => Draws.Add(("WireSphere", center, Vector3.one * radius, color));
-        public static void DrawLine(Vector3 from, Vector3 to) => Draws.Add(("Line", from, to - from, color));
         public static void Clear() => Draws.Clear();
     }
 }
