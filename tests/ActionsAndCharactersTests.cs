@@ -27,7 +27,7 @@ public class ActionsAndCharactersTests : TestBase
     static void Items() => Make<ItemsManager>(null, ("itemDefinitions", new object[]
     {
         new { id = "arrow", stackable = true, quantity = 5 }, new { id = "sword" }, new { id = "bow" },
-        new { id = "key", isQuest = true }, new { id = "map", isQuest = true },
+        new { id = "key" }, new { id = "map" },
     }));
 
     static Item Weapon(float range) => new Item(Host.Set(new ItemData(), "weaponData", new { range }));

@@ -16,8 +16,6 @@ public class ItemData
     [SerializeField]
     private int price;
     [SerializeField]
-    private bool isQuest;
-    [SerializeField]
     private WeaponData weaponData;
 
     public string Id { get { return this.id; } }
@@ -27,7 +25,6 @@ public class ItemData
     /// Sell price of one unit.
     /// </summary>
     public int Price { get { return this.price; } }
-    public bool IsQuest { get { return this.isQuest; } }
     public WeaponData WeaponData { get { return this.weaponData; } }
 
     public ItemData Copy()
