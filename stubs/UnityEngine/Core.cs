@@ -211,7 +211,7 @@ namespace UnityEngine
         internal bool stopped, done;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [SerializeField]
         private Vector3 m_LocalPosition;
@@ -269,7 +269,6 @@ namespace UnityEngine
         public Transform root => this.m_Parent != null ? this.m_Parent.root : this;
         public Transform Find(string name) => this.children.FirstOrDefault(c => c.name == name);
         public bool IsChildOf(Transform p) => this == p || (this.m_Parent != null && this.m_Parent.IsChildOf(p));
-        public IEnumerator GetEnumerator() => this.children.ToList().GetEnumerator();
         internal IEnumerable<Transform> SelfAndDescendants() => new[] { this }.Concat(this.children.SelectMany(c => c.SelfAndDescendants()));
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
