@@ -16,17 +16,17 @@ namespace Ui
 		{
 			get
 			{
-				if (this.panel == null)
+				if (panel == null)
 				{
-					this.panel = GetComponent<UIPanel>();
+					panel = GetComponent<UIPanel>();
 				}
-				return this.panel;
+				return panel;
 			}
 		}
 
 		public bool InteractionEnabled
 		{
-			get { return this.interactionEnabled; }
+			get { return interactionEnabled; }
 		}
 
 		public abstract void Initialize();
@@ -47,12 +47,12 @@ namespace Ui
 
 		public void EnableInteraction()
 		{
-			this.interactionEnabled = true;
+			interactionEnabled = true;
 		}
 
 		public void DisableInteraction()
 		{
-			this.interactionEnabled = false;
+			interactionEnabled = false;
 		}
 	}
 }

@@ -74,52 +74,52 @@ namespace Ui
 
 		public void DisableContinueButton()
 		{
-			this.buttonContinue.isEnabled = false;
+			buttonContinue.isEnabled = false;
 		}
 
 		public void DisableNewGameButton()
 		{
-			this.buttonNewGame.isEnabled = false;
+			buttonNewGame.isEnabled = false;
 		}
 
 		public void SetVersion(string version, bool isBeta, string date)
 		{
-			this.versionLabel.text = version + (isBeta ? " beta " : " ") + date;
+			versionLabel.text = version + (isBeta ? " beta " : " ") + date;
 		}
 
 		public void ChangeFacebookButton(bool loggedIn)
 		{
-			this.facebookButtonLabel.text = loggedIn ? "Logout" : "Login";
+			facebookButtonLabel.text = loggedIn ? "Logout" : "Login";
 		}
 
 		public void ShowCutscenes()
 		{
-			this.cutscenesContainer.SetActive(true);
+			cutscenesContainer.SetActive(true);
 		}
 
 		public void CloseFbLikeButton()
 		{
-			this.fbLikeButton.SetActive(false);
+			fbLikeButton.SetActive(false);
 		}
 
 		public void ShowFacebookSignInWindow()
 		{
-			this.facebookSignInWindow.SetActive(true);
+			facebookSignInWindow.SetActive(true);
 		}
 
 		public void CloseFacebookSignInWindow()
 		{
-			this.facebookSignInWindow.SetActive(false);
+			facebookSignInWindow.SetActive(false);
 		}
 
 		public void ShowExitDialogWindow()
 		{
-			this.exitDialogWindow.SetActive(true);
+			exitDialogWindow.SetActive(true);
 		}
 
 		public void CloseExitDialogWindow()
 		{
-			this.exitDialogWindow.SetActive(false);
+			exitDialogWindow.SetActive(false);
 		}
 
 		public void ButtonContinueOnClick()

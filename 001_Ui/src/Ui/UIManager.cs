@@ -43,9 +43,9 @@ namespace Ui
 			{
 				Debug.LogWarning("[UIManager] UIManager has multiple instances and it should have only one.", this);
 			}
-			for (int i = 0; i < this.windows.Length; i++)
+			for (int i = 0; i < windows.Length; i++)
 			{
-				this.windows[i].window.Initialize();
+				windows[i].window.Initialize();
 			}
 		}
 
@@ -59,19 +59,19 @@ namespace Ui
 
 		private void Update()
 		{
-			if (Input.GetKeyDown(KeyCode.Escape) && this.backButtonCallbacks.Count > 0)
+			if (Input.GetKeyDown(KeyCode.Escape) && backButtonCallbacks.Count > 0)
 			{
-				this.backButtonCallbacks[this.backButtonCallbacks.Count - 1]();
+				backButtonCallbacks[backButtonCallbacks.Count - 1]();
 			}
 		}
 
 		private UIBaseWindow GetWindow(UIEnumIdentifier id)
 		{
-			for (int i = 0; i < this.windows.Length; i++)
+			for (int i = 0; i < windows.Length; i++)
 			{
-				if (this.windows[i].id == id)
+				if (windows[i].id == id)
 				{
-					return this.windows[i].window;
+					return windows[i].window;
 				}
 			}
 			return null;
@@ -91,12 +91,12 @@ namespace Ui
 
 		public void RegisterOnBackButtonCallback(Action callback)
 		{
-			this.backButtonCallbacks.Add(callback);
+			backButtonCallbacks.Add(callback);
 		}
 
 		public void UnregisterOnBackButtonCallback(Action callback)
 		{
-			this.backButtonCallbacks.Remove(callback);
+			backButtonCallbacks.Remove(callback);
 		}
 
 		public void StartFade(bool fadeIn, float duration, float delay, Action onEnd, Color color)
@@ -110,17 +110,17 @@ namespace Ui
 		private IEnumerator FadeCoroutine(bool fadeIn, float duration, float delay, Action onEnd, Color color)
 		{
 			yield return new BushidoWaitForRealTimeSeconds(delay);
-			this.fadeOverlay.gameObject.SetActive(true);
+			fadeOverlay.gameObject.SetActive(true);
 			float elapsed = 0f;
 			while (elapsed < duration)
 			{
 				color.a = fadeIn ? elapsed / duration : 1f - elapsed / duration;
-				this.fadeOverlay.color = color;
+				fadeOverlay.color = color;
 				elapsed += Time.unscaledDeltaTime;
 				yield return null;
 			}
 			color.a = fadeIn ? 1f : 0f;
-			this.fadeOverlay.color = color;
+			fadeOverlay.color = color;
 			if (onEnd != null)
 			{
 				onEnd();

@@ -63,12 +63,12 @@ namespace Ui
 		/// </summary>
 		public override void Initialize()
 		{
-			this.forfeitContainer.SetActive(false);
-			this.centerContainer.SetActive(false);
-			this.customContainer.SetActive(false);
-			this.topContainer.SetActive(false);
-			this.simplePushNotification.Close();
-			this.rateContainer.SetActive(false);
+			forfeitContainer.SetActive(false);
+			centerContainer.SetActive(false);
+			customContainer.SetActive(false);
+			topContainer.SetActive(false);
+			simplePushNotification.Close();
+			rateContainer.SetActive(false);
 		}
 
 		public override void Show()
@@ -100,51 +100,51 @@ namespace Ui
 				int quantity = itemData.Stackable ? data.itemsDictionary[itemData.Id] : itemData.Quantity;
 				text += itemData.Id + " x" + quantity + " : " + prices[i] + "\n";
 			}
-			this.forfeitItemsLabel.text = text.TrimEnd('\n');
-			this.forfeitContainer.SetActive(true);
+			forfeitItemsLabel.text = text.TrimEnd('\n');
+			forfeitContainer.SetActive(true);
 		}
 
 		public void CloseForfeitPopUp()
 		{
-			this.forfeitContainer.SetActive(false);
+			forfeitContainer.SetActive(false);
 		}
 
 		public void ShowCenterNotification(string text, bool haveTitle, string titleText)
 		{
-			this.centerTextLabel.text = text;
-			this.centerTitleLabel.text = titleText;
-			this.centerTitleLabel.gameObject.SetActive(haveTitle);
-			this.centerContainer.SetActive(true);
+			centerTextLabel.text = text;
+			centerTitleLabel.text = titleText;
+			centerTitleLabel.gameObject.SetActive(haveTitle);
+			centerContainer.SetActive(true);
 		}
 
 		public void CloseCenterNotification()
 		{
-			this.centerContainer.SetActive(false);
+			centerContainer.SetActive(false);
 		}
 
 		public void ShowCustomNotification(string text, bool haveTitle, string titleText, UITexture customNotificationResourceImage)
 		{
-			this.customTextLabel.text = text;
-			this.customTitleLabel.text = titleText;
-			this.customTitleLabel.gameObject.SetActive(haveTitle);
-			this.customImage.mainTexture = customNotificationResourceImage.mainTexture;
-			this.customContainer.SetActive(true);
+			customTextLabel.text = text;
+			customTitleLabel.text = titleText;
+			customTitleLabel.gameObject.SetActive(haveTitle);
+			customImage.mainTexture = customNotificationResourceImage.mainTexture;
+			customContainer.SetActive(true);
 		}
 
 		public void CloseCustomNotification()
 		{
-			this.customContainer.SetActive(false);
+			customContainer.SetActive(false);
 		}
 
 		public void ShowTopNotification(string text)
 		{
-			this.topTextLabel.text = text;
-			this.topContainer.SetActive(true);
+			topTextLabel.text = text;
+			topContainer.SetActive(true);
 		}
 
 		public void CloseTopNotification()
 		{
-			this.topContainer.SetActive(false);
+			topContainer.SetActive(false);
 		}
 
 		public void ShowSimplePushNotification(string text, UISimplePushNotification.SimpleNotificationStartPosition sideOffView)
@@ -154,9 +154,9 @@ namespace Ui
 
 		private IEnumerator SimplePushNotificationCoroutine(string text, UISimplePushNotification.SimpleNotificationStartPosition sideOffView)
 		{
-			this.simplePushNotification.Show(text, sideOffView);
-			yield return new BushidoWaitForRealTimeSeconds(this.simplePushNotificationTime);
-			this.simplePushNotification.Close();
+			simplePushNotification.Show(text, sideOffView);
+			yield return new BushidoWaitForRealTimeSeconds(simplePushNotificationTime);
+			simplePushNotification.Close();
 
 			if (OnSimplePushNotificationEnd != null)
 			{
@@ -166,12 +166,12 @@ namespace Ui
 
 		public void ShowRateNotification()
 		{
-			this.rateContainer.SetActive(true);
+			rateContainer.SetActive(true);
 		}
 
 		public void CloseRateNotification()
 		{
-			this.rateContainer.SetActive(false);
+			rateContainer.SetActive(false);
 		}
 
 		public void OnForfeitYesButtonClick()

@@ -38,7 +38,7 @@ namespace Ui
 
 		public void OnOfferPopupShow()
 		{
-			this.offerPopup.SetActive(true);
+			offerPopup.SetActive(true);
 		}
 	}
 }

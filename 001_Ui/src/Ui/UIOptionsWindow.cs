@@ -43,7 +43,7 @@ namespace Ui
 
 		public void ChangeFacebookButton(bool loggedIn)
 		{
-			this.facebookButtonLabel.text = loggedIn ? "Logout" : "Login";
+			facebookButtonLabel.text = loggedIn ? "Logout" : "Login";
 		}
 
 		public void ButtonNewGameOnClick()

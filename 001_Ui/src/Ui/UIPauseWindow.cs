@@ -64,26 +64,26 @@ namespace Ui
 
 		public void SetCurrentMasterVolume(float volume)
 		{
-			this.masterVolumeSlider.value = volume;
+			masterVolumeSlider.value = volume;
 		}
 
 		public void PopulateMissionChallengeData(BasisStatistic basisStatistic, MapPointDomain mapPoint, bool firstStarReached, bool secondStarReached, bool thirdStarReached)
 		{
-			this.missionChallengesContainer.SetActive(true);
-			this.missionTitleLabel.text = mapPoint.Title;
+			missionChallengesContainer.SetActive(true);
+			missionTitleLabel.text = mapPoint.Title;
 
-			this.starsLabel[0].text = basisStatistic.FirstStarDescription;
-			this.starsLabel[1].text = basisStatistic.SecondStarDescription;
-			this.starsLabel[2].text = basisStatistic.ThirdStarDescription;
+			starsLabel[0].text = basisStatistic.FirstStarDescription;
+			starsLabel[1].text = basisStatistic.SecondStarDescription;
+			starsLabel[2].text = basisStatistic.ThirdStarDescription;
 
-			this.reachedStars[0].SetActive(firstStarReached);
-			this.reachedStars[1].SetActive(secondStarReached);
-			this.reachedStars[2].SetActive(thirdStarReached);
+			reachedStars[0].SetActive(firstStarReached);
+			reachedStars[1].SetActive(secondStarReached);
+			reachedStars[2].SetActive(thirdStarReached);
 		}
 
 		public void DeactivateMissionChallengesInfo()
 		{
-			this.missionChallengesContainer.SetActive(false);
+			missionChallengesContainer.SetActive(false);
 		}
 
 		/// <summary>
@@ -96,20 +96,20 @@ namespace Ui
 
 			if (WorldMapManager.Instance.MapPoints.ContainsKey(target))
 			{
-				this.taskDescriptionLabel.text = string.Format(task.Description, totalSteps, WorldMapManager.Instance.MapPoints[target].Title);
+				taskDescriptionLabel.text = string.Format(task.Description, totalSteps, WorldMapManager.Instance.MapPoints[target].Title);
 			}
 			else
 			{
-				this.taskDescriptionLabel.text = string.Format(task.Description, totalSteps);
+				taskDescriptionLabel.text = string.Format(task.Description, totalSteps);
 			}
-			this.taskProgressLabel.text = Mathf.Min(completedSteps, totalSteps) + "/" + totalSteps;
+			taskProgressLabel.text = Mathf.Min(completedSteps, totalSteps) + "/" + totalSteps;
 		}
 
 		public void OnMasterVolumeSliderChange()
 		{
 			if (OnOutsideMasterVolumeChange != null)
 			{
-				OnOutsideMasterVolumeChange(this.masterVolumeSlider.value);
+				OnOutsideMasterVolumeChange(masterVolumeSlider.value);
 			}
 		}
 

@@ -34,24 +34,24 @@ namespace Ui
 		public void SetCardState(CardState cardState)
 		{
 			this.cardState = cardState;
-			this.mysteryCard.SetActive(cardState == CardState.MysteryCard);
-			this.revealedCard.SetActive(cardState == CardState.Revealed);
+			mysteryCard.SetActive(cardState == CardState.MysteryCard);
+			revealedCard.SetActive(cardState == CardState.Revealed);
 		}
 
 		public void UpdateSlot(Item item)
 		{
-			this.itemLabel.text = item.ItemData.Id;
-			this.quantityLabel.text = item.ItemData.Quantity.ToString();
+			itemLabel.text = item.ItemData.Id;
+			quantityLabel.text = item.ItemData.Quantity.ToString();
 		}
 
 		public void OnCardClick()
 		{
-			if (this.cardState == CardState.MysteryCard)
+			if (cardState == CardState.MysteryCard)
 			{
-				this.SetCardState(CardState.Revealed);
-				if (this.OnMysteryCardClicked != null)
+				SetCardState(CardState.Revealed);
+				if (OnMysteryCardClicked != null)
 				{
-					this.OnMysteryCardClicked();
+					OnMysteryCardClicked();
 				}
 			}
 		}
