@@ -38,13 +38,13 @@ public static class Scenes
         Host.Build(() =>
         {
             root.AddComponent<IndestructibleRoot>();
-            root.AddComponent<PersistenceManager>();
+            Host.Set(root.AddComponent<PersistenceManager>(), "godStateData", new { Version = 1, PlayerMon = 500 });
             root.AddComponent<DeltaDnaBridge>();
             root.AddComponent<AnalyticsManager>();
             Host.Set(root.AddComponent<VersionController>(), "date", "2026-12-13");
             root.AddComponent<FacebookIntegrationManager>();
             root.AddComponent<SpawnManager>();
-            var point = Add<MapPointDomain>("MapPoint_Level_A", ("gameState", GameState.STATE.Level_A_AkoCastle), ("title", "Ako Castle"), ("inspectorLinks", new MapPointDomain[0]));
+            var point = Add<MapPointDomain>("MapPoint_Level_A", ("gameState", GameState.STATE.Level_A_AkoCastle), ("title", "Ako Castle"));
             point.transform.SetParent(root.transform, false);
             Host.Set(root.AddComponent<WorldMapManager>(), "mapPoints", new[] { point });
             var basis = new { gameState = GameState.STATE.Level_A_AkoCastle, firstStarDescription = "Defeat 2 enemies", secondStarDescription = "Finish within 60 s",
@@ -95,7 +95,7 @@ public static class Scenes
         Transform[] spawns = { new GameObject("Spawn0").transform, new GameObject("Spawn1").transform };
         spawns[1].position = new Vector3(12, 0, 4);
         Add<PlayerSpawnerComponent>("PlayerSpawner", ("spawnPositions", spawns));
-        Add<InputManager>("InputManager", ("joysticks", new GameObject[0]));
+        Add<InputManager>("InputManager");
         Fill(Add<HudManager>("Hud"));
         Fill(Add<TutorialManager>("Tutorial"));
         Add<AIManager>("AIManager");

@@ -26,11 +26,9 @@ public class ActionsAndCharactersTests : TestBase
 
     static void Items() => Make<ItemsManager>(null, ("itemDefinitions", new object[]
     {
-        new { id = "arrow", stackable = true, quantity = 5 }, new { id = "sword" }, new { id = "bow" },
+        new { id = "arrow", stackable = true, quantity = 5 }, new { id = "sword", weaponData = new { range = 2f } }, new { id = "bow", weaponData = new { range = 10f } },
         new { id = "key" }, new { id = "map" },
     }));
-
-    static Item Weapon(float range) => new Item(Host.Set(new ItemData(), "weaponData", new { range }));
 
     static GameActionsComposer Composer(params Component[] actions) =>
         Make<GameActionsComposer>(null, ("gameActions", actions.Select(a => a.GetComponent<GameAction>()).ToArray()));
@@ -71,7 +69,7 @@ public class ActionsAndCharactersTests : TestBase
     }
 
     [Fact]
-    public void ComposerRunsItsActionsInOrderAndACinematicKeepsTouchMovementOffUntilItsLastActionIsDone()
+    public void ComposerRunsItsActionsInOrderAndTouchMovementStaysOffUntilNoCinematicRuns()
     {
         var input = Make<InputManager>();
         var on = new GameObject("On");
@@ -90,7 +88,7 @@ public class ActionsAndCharactersTests : TestBase
             a.GetComponent<GameAction>().OnActivate += g => log.Add(a.GetType().Name);
         var outer = Composer(objects, behaviours, starter);
         Host.Frame();
-        outer.Activate(false);
+        outer.Activate(true);
         Assert.Equal(new[] { "ActivateDesactivateObjectsGameAction", "EnableDisableCollidersGameAction", "ActivateGameAction", "GameAction" }, log);
         Assert.True(on.activeSelf);
         Assert.False(off.activeSelf);
@@ -113,7 +111,7 @@ public class ActionsAndCharactersTests : TestBase
         var route = Make<PatrolRoute>(null, ("points", new[] { p1, p2 }));
         var action = Make<ActivateRouteGuideGameAction>(null, ("characterComponent", guide), ("characterWillBeGuided", guided),
             ("routeToGuide", route), ("maxDistanceToGuide", 3f));
-        var next = Make<ActivateDesactivateObjectsGameAction>(null, ("objectsToActivate", new GameObject[0]), ("objectsToDeactivate", new GameObject[0]));
+        var next = Make<ActivateDesactivateObjectsGameAction>();
         int runs = 0;
         next.GetComponent<GameAction>().OnActivate += g => runs += guide.IsGuiding ? 1 : 100;
         var composer = Composer(action, next);
@@ -173,6 +171,7 @@ public class ActionsAndCharactersTests : TestBase
     [Fact]
     public void RangeRingTakesTheWeaponReachAndTurnsRedWithTheLockTargetInRange()
     {
+        Items();
         var enemy = Character<EnemyComponent>(new Vector3(3, 0, 0));
         var indicator = new GameObject("Indicator");
         indicator.SetActive(false);
@@ -184,8 +183,8 @@ public class ActionsAndCharactersTests : TestBase
             var go = new GameObject("Hero");
             go.AddComponent<AbstractCharacterController>();
             c = go.AddComponent<CharacterComponent>();
-            Host.Set(c, "primaryWeapon", new GameObject("Sword").AddComponent<WeaponBase>()).PrimaryWeapon.Item = Weapon(2f);
-            Host.Set(c, "terciaryWeapon", new GameObject("Bow").AddComponent<WeaponBase>()).TerciaryWeapon.Item = Weapon(10f);
+            Host.Set(c, "primaryWeapon", Host.Set(new GameObject("Sword").AddComponent<WeaponBase>(), "itemId", "sword"));
+            Host.Set(c, "terciaryWeapon", Host.Set(new GameObject("Bow").AddComponent<WeaponBase>(), "itemId", "bow"));
             ring = new GameObject("Ring").AddComponent<MeshRenderer>();
             ring.transform.SetParent(go.transform);
             ring.sharedMaterial = new Material(Shader.Find("Standard"));
@@ -209,16 +208,20 @@ public class ActionsAndCharactersTests : TestBase
     }
 
     [Fact]
-    public void CharacterDiesOnceAndItsTapAreaIsOffUntilResurrection()
+    public void CharacterDiesOnceAndItsTapAreaWokenFirstIsOffUntilResurrection()
     {
-        var enemy = Character<EnemyComponent>(Vector3.zero);
+        EnemyComponent enemy = null;
         BoxCollider tap = null;
         Host.Build(() =>
         {
+            var character = new GameObject("Enemy") { tag = "Enemy" };
             var go = new GameObject("Tap") { tag = "Enemy" };
-            go.transform.SetParent(enemy.transform);
+            go.transform.SetParent(character.transform);
             tap = go.AddComponent<BoxCollider>();
             go.AddComponent<TapReceiver>();
+            character.AddComponent<NavMeshAgent>();
+            character.AddComponent<AbstractCharacterController>();
+            enemy = character.AddComponent<EnemyComponent>();
         });
         int deaths = 0;
         enemy.OnDeathAction += () => deaths++;

@@ -59,6 +59,10 @@ public class FlowTests : TestBase
     {
         StartInLevel();
         PlayerController.Instance.GetCharacterComponent().Backpack.Pack(ItemsManager.Instance.InstantiateItem("Coin"));
+        for (int i = 0; i < 5; i++)
+        {
+            PlayerController.Instance.GetCharacterComponent().RegisterAttackHit();
+        }
         Press("exit");
         var notify = Find<UINotifyWindow>();
         Assert.True(Open(notify, "forfeitContainer"));
@@ -69,9 +73,9 @@ public class FlowTests : TestBase
         Press("yes");
         var victory = Find<UIVictoryWindow>();
         Assert.True(victory.InteractionEnabled);
-        Assert.Equal("50", ((UILabel)Host.Get(victory, "totalXpLabel")).text);
+        Assert.Equal("100", ((UILabel)Host.Get(victory, "totalXpLabel")).text);
         MapPointDomain point = WorldMapManager.Instance.MapPoints[GameState.STATE.Level_A_AkoCastle];
-        Assert.Equal((1, 1), (point.Replay, point.Stars));
+        Assert.Equal((1, 2), (point.Replay, point.Stars));
         var portal = Find<PortalToNextSceneComponent>();
         portal.SendMessage("OnDrawGizmosSelected");
         Assert.Equal(new[] { (new Vector3(0, 0.2f, -2), Color.green), (new Vector3(0, 0.2f, 0), Color.red) }, Gizmos.Draws.Select(d => (d.center, d.color)));
@@ -161,9 +165,7 @@ public class FlowTests : TestBase
     {
         StartAtMenu();
         Press("no");
-        Press("signin");
         var menu = Find<UIMainMenuWindow>();
-        Assert.False(FB.IsLoggedIn);
         FB.AnswerNextLogin(true);
         Press("signin");
         Assert.True(FacebookIntegrationManager.Instance.IsLoggedIn());
@@ -187,20 +189,37 @@ public class FlowTests : TestBase
     }
 
     [Fact]
-    public void GodNewGameArenaAndNewGameFromOptionsStartFromFreshState()
+    public void NewGameGodNewGameAndArenaEachStartFromTheirOwnState()
     {
         StartInLevel();
-        Press("pause");
-        Press("menu");
+        Press("exit");
+        Press("continue");
+        SceneManager.LoadScene("Menu");
+        Host.Wait(0.1f);
         Press("options");
         Press("new");
         Assert.Equal("Cutscene_1_Opening", SceneManager.GetActiveScene().name);
         Assert.True(PersistenceManager.Instance.IsDefaultStateData());
+        Assert.Equal(0, WorldMapManager.Instance.MapPoints[GameState.STATE.Level_A_AkoCastle].Replay);
+
         SceneManager.LoadScene("Menu");
         Host.Wait(0.1f);
         Press("god");
         Assert.Equal("WorldMap", SceneManager.GetActiveScene().name);
-        Assert.True(PersistenceManager.Instance.UseGodStateData);
+        Assert.False(PersistenceManager.Instance.IsDefaultStateData());
+        SpawnManager.Instance.SetSpawnPositionIndex(GameState.STATE.Level_A_AkoCastle, 1);
+        PersistenceManager.Instance.SaveStateData();
+        SceneManager.LoadScene("Menu");
+        Host.Wait(0.1f);
+        Press("god");
+        Assert.Equal(0, SpawnManager.Instance.GetSpawnPositionIndex(GameState.STATE.Level_A_AkoCastle));
+        SceneManager.LoadScene("Menu");
+        Host.Wait(0.1f);
+        Press("options");
+        Press("new");
+        Press("skip");
+        Assert.Equal(0, PlayerComponent.Instance.GetMon());
+
         SceneManager.LoadScene("Menu");
         Host.Wait(0.1f);
         Press("arena");

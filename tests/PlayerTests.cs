@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Falls, footbridges, the player's targeting, progression and combat, and the time scale (JOBS J35-J40).</summary>
@@ -10,25 +11,32 @@ public class PlayerTests : TestBase
 
     static T With<T>(T c, params (string field, object value)[] fields)
     {
-        foreach (var f in fields) Host.Set(c, f.field, f.value);
+        foreach (var f in fields) Host.Set(c, f.field, f.value is System.Func<object> make ? make() : f.value);
         return c;
     }
 
+    /// <summary>The managers live on a persistent root; the god data is loaded as a god new game does, then the level with the
+    /// player and the HUD loads.</summary>
     PlayerComponent World(params (string field, object value)[] fields)
     {
         PlayerComponent p = null;
         Host.Build(() =>
         {
             var m = new GameObject("Managers");
+            Object.DontDestroyOnLoad(m);
             With(m.AddComponent<PersistenceManager>(), ("godStateData", new PersistenceStateData { PlayerXp = 90 }));
-            With(m.AddComponent<StatisticsManager>(), ("basisStatistics", new BasisStatistic[0]));
+            m.AddComponent<StatisticsManager>();
             With(m.AddComponent<ProgressionManager>(), ("xpToReachLevel", new[] { 0f, 0f, 100f, 150f }));
             m.AddComponent<AnalyticsManager>();
             m.AddComponent<AIManager>();
             m.AddComponent<GameManager>();
             m.AddComponent<TimeScaleManager>();
             m.AddComponent<InputManager>();
-            hud = With(m.AddComponent<HudManager>(), ("combatHud", new GameObject("CombatHud")), ("blockIcon", new GameObject("BlockIcon")),
+            With(m.AddComponent<ItemsManager>(), ("itemDefinitions", new[] { new { id = "katana", weaponData = new { range = 1f } } }));
+        });
+        Host.RegisterScene("Level", () =>
+        {
+            hud = With(new GameObject("Hud").AddComponent<HudManager>(), ("combatHud", new GameObject("CombatHud")), ("blockIcon", new GameObject("BlockIcon")),
                 ("weaponLabel", new GameObject("Weapon").AddComponent<UILabel>()), ("xpGainedLabel", new GameObject("Xp").AddComponent<UILabel>()));
             var g = new GameObject("Player") { tag = "Player" };
             g.AddComponent<NavMeshAgent>();
@@ -39,7 +47,8 @@ public class PlayerTests : TestBase
         });
         PersistenceManager.Instance.UseGodStateData = true;
         PersistenceManager.Instance.LoadStateData();
-        Host.Frame();
+        SceneManager.LoadScene("Level");
+        Host.Frames(2);
         return p;
     }
 
@@ -197,9 +206,8 @@ public class PlayerTests : TestBase
     [Fact]
     public void ArmedPlayerKeepsItsTargetParriesOnlyItAndHidesTheBlockIconWhenTheAttackEnds()
     {
-        var w = new GameObject("Katana").AddComponent<WeaponBase>();
-        w.Item = new Item(With(new ItemData(), ("id", "katana"), ("weaponData", new WeaponData())));
-        var p = World(("canAvoidDefenselessMelee", true), ("primaryWeapon", w));
+        System.Func<object> katana = () => With(new GameObject("Katana").AddComponent<WeaponBase>(), ("itemId", "katana"));
+        var p = World(("canAvoidDefenselessMelee", true), ("primaryWeapon", katana));
         EnemyComponent e = Enemy(2), other = Enemy(-2);
         p.SetLockTarget(e);
         Assert.Equal("katana", ((UILabel)Host.Get(hud, "weaponLabel")).text);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Ui;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using MPS = MapPointDomain.MapPointState;
 using S = GameState.STATE;
@@ -258,8 +259,9 @@ public class ScreensTests : TestBase
         Make<PersistenceManager>();
         Make<StatisticsManager>(null, ("basisStatistics", new[] { new { gameState = "Level_A_AkoCastle", firstStarDescription = "A", secondStarDescription = "B", thirdStarDescription = "C", killsNeeded = 3, strikeRunNeeded = 4, oneTimeBonusXp = 1000 } }));
         var v = Make<VictoryManager>();
+        Host.RegisterScene("Level", () => { });
+        SceneManager.LoadScene("Level", LoadSceneMode.Additive);
         Host.Frame();
-        PersistenceManager.Instance.LoadStateData();
         var st = StatisticsManager.Instance;
         st.NewStatisticTry.Kills = 5;
         for (int i = 0; i < 2; i++)

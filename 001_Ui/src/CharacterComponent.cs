@@ -63,7 +63,20 @@ public class CharacterComponent : MonoBehaviour
     public float TotalKi { get { return this.totalKi; } }
     public float AttackPower { get { return this.attackPower; } }
     public float AttackPowerModifier { get { return this.attackPowerModifier; } }
-    public AbstractCharacterController CharacterController { get { return this.characterController; } }
+    /// <summary>
+    /// Taken from this object when read before this character's Awake.
+    /// </summary>
+    public AbstractCharacterController CharacterController
+    {
+        get
+        {
+            if (this.characterController == null)
+            {
+                this.characterController = this.GetComponent<AbstractCharacterController>();
+            }
+            return this.characterController;
+        }
+    }
     public CharacterComponent LockTarget { get { return this.lockTarget; } }
     public WeaponBase PrimaryWeapon { get { return this.primaryWeapon; } }
     public WeaponBase SecondaryWeapon { get { return this.secondaryWeapon; } }

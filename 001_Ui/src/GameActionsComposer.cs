@@ -1,12 +1,16 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Runs its game actions one after another; a cinematic run keeps touch movement off until the last one is done.
+/// Runs its game actions one after another; a cinematic run keeps touch movement off until the last one is done
+/// and no other cinematic composer is running.
 /// </summary>
 public class GameActionsComposer : MonoBehaviour
 {
     [SerializeField]
     private GameAction[] gameActions;
+
+    private static readonly HashSet<GameActionsComposer> runningCinematics = new HashSet<GameActionsComposer>();
 
     private int currentAction;
     private bool isCinematic;
@@ -14,6 +18,10 @@ public class GameActionsComposer : MonoBehaviour
     public void Activate(bool isCinematic)
     {
         this.isCinematic = isCinematic;
+        if (isCinematic)
+        {
+            runningCinematics.Add(this);
+        }
         if (isCinematic && InputManager.Instance != null)
         {
             InputManager.Instance.TurnTouchForMovementOn(false);
@@ -30,10 +38,15 @@ public class GameActionsComposer : MonoBehaviour
             this.gameActions[this.currentAction].OnDone += this.ActionDone;
             this.gameActions[this.currentAction].Activate();
         }
-        else if (this.isCinematic && InputManager.Instance != null)
+        else if (this.isCinematic && runningCinematics.Remove(this) && runningCinematics.Count == 0 && InputManager.Instance != null)
         {
             InputManager.Instance.TurnTouchForMovementOn(true);
         }
+    }
+
+    private void OnDestroy()
+    {
+        runningCinematics.Remove(this);
     }
 
     private void ActionDone(GameAction action)

@@ -1,5 +1,4 @@
 using System;
-using System.Text.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -10,7 +9,6 @@ using UnityEngine.SceneManagement;
 public class PersistenceManager : MonoBehaviour
 {
     private const string STATE_DATA_KEY = "PersistenceStateData";
-    private static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { IncludeFields = true };
 
     private static PersistenceManager instance;
     public static PersistenceManager Instance => instance;
@@ -55,17 +53,22 @@ public class PersistenceManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Stored data first, then god data when UseGodStateData, else default data.
+    /// Stored data first, then god data when UseGodStateData, else default data. A copy of the god data
+    /// is stored as the saved game and the flag is cleared, so later loads read that game.
     /// </summary>
     public void LoadStateData()
     {
         if (PlayerPrefs.HasKey(STATE_DATA_KEY))
         {
-            this.stateData = JsonSerializer.Deserialize<PersistenceStateData>(PlayerPrefs.GetString(STATE_DATA_KEY), jsonOptions);
+            this.stateData = JsonUtility.FromJson<PersistenceStateData>(PlayerPrefs.GetString(STATE_DATA_KEY));
         }
         else if (this.UseGodStateData)
         {
-            this.stateData = this.godStateData;
+            string godJson = JsonUtility.ToJson(this.godStateData);
+            this.stateData = JsonUtility.FromJson<PersistenceStateData>(godJson);
+            PlayerPrefs.SetString(STATE_DATA_KEY, godJson);
+            PlayerPrefs.Save();
+            this.UseGodStateData = false;
         }
         else
         {
@@ -101,7 +104,7 @@ public class PersistenceManager : MonoBehaviour
             this.stateData.PlayerLevel = PlayerComponent.Instance.level;
             this.stateData.PlayerMon = PlayerComponent.Instance.GetMon();
         }
-        PlayerPrefs.SetString(STATE_DATA_KEY, JsonSerializer.Serialize(this.stateData, jsonOptions));
+        PlayerPrefs.SetString(STATE_DATA_KEY, JsonUtility.ToJson(this.stateData));
         PlayerPrefs.Save();
     }
 

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Keeps the current level try's statistics and each level's challenges (stars, bonus XP).
-/// A new try starts each time a state finishes loading.
+/// A new try starts each time a scene loads.
 /// </summary>
 public class StatisticsManager : MonoBehaviour
 {
@@ -76,16 +77,16 @@ public class StatisticsManager : MonoBehaviour
         {
             this.basisStatisticsByState[this.basisStatistics[i].GameState] = this.basisStatistics[i];
         }
-        PersistenceManager.Instance.OnStateDataLoadFinish += this.StartNewTry;
+        SceneManager.sceneLoaded += this.OnSceneLoaded;
         PersistenceManager.Instance.OnStateDataLoaded += this.OnStateDataLoaded;
         PersistenceManager.Instance.OnWillSaveStateData += this.OnWillSaveStateData;
     }
 
     void OnDestroy()
     {
+        SceneManager.sceneLoaded -= this.OnSceneLoaded;
         if (PersistenceManager.Instance != null)
         {
-            PersistenceManager.Instance.OnStateDataLoadFinish -= this.StartNewTry;
             PersistenceManager.Instance.OnStateDataLoaded -= this.OnStateDataLoaded;
             PersistenceManager.Instance.OnWillSaveStateData -= this.OnWillSaveStateData;
         }
@@ -105,7 +106,7 @@ public class StatisticsManager : MonoBehaviour
         data.BonusXpGivenStates = new List<GameState.STATE>(this.bonusXpGivenStates);
     }
 
-    private void StartNewTry()
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         this.newStatisticTry = new StatisticTry();
     }

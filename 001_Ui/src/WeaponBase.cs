@@ -5,5 +5,23 @@ using UnityEngine;
 /// </summary>
 public class WeaponBase : MonoBehaviour
 {
-    public Item Item { get; set; }
+    [SerializeField]
+    private string itemId;
+
+    private Item item;
+
+    /// <summary>
+    /// Made by ItemsManager from itemId when first read.
+    /// </summary>
+    public Item Item
+    {
+        get
+        {
+            if (this.item == null)
+            {
+                this.item = ItemsManager.Instance.InstantiateItem(this.itemId);
+            }
+            return this.item;
+        }
+    }
 }

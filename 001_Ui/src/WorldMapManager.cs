@@ -86,20 +86,20 @@ public class WorldMapManager : MonoBehaviour
         LoadingWindowManager.StartLoadingWindow(GameState.STATE.WorldMap);
     }
 
+    /// <summary>
+    /// Every point takes its saved entry, or no data (its defaults) when it has none.
+    /// </summary>
     private void OnStateDataLoaded(PersistenceStateData data)
     {
-        foreach (PersistenceStateData.MapPointEntry entry in data.MapPoints)
+        foreach (MapPointDomain point in this.MapPoints.Values)
         {
-            MapPointDomain point;
-            if (this.MapPoints.TryGetValue(entry.State, out point))
+            Dictionary<string, string> pointData = new Dictionary<string, string>();
+            PersistenceStateData.MapPointEntry entry = data.MapPoints.Find(e => e.State == point.GameState);
+            for (int i = 0; entry != null && i < entry.Keys.Count; i++)
             {
-                Dictionary<string, string> pointData = new Dictionary<string, string>();
-                for (int i = 0; i < entry.Keys.Count; i++)
-                {
-                    pointData[entry.Keys[i]] = entry.Values[i];
-                }
-                point.PopulatePersistenceData(pointData);
+                pointData[entry.Keys[i]] = entry.Values[i];
             }
+            point.PopulatePersistenceData(pointData);
         }
     }
 

@@ -16,11 +16,16 @@ namespace Facebook.Unity
             onInitComplete?.Invoke();
         }
 
+        /// <summary>Answers on the next frame, as the SDK does after its dialog.</summary>
         public static void LogIn(Action<bool> onResult)
         {
-            IsLoggedIn = nextLogin;
+            bool succeed = nextLogin;
             nextLogin = false;
-            onResult?.Invoke(IsLoggedIn);
+            UnityEngine.Host.Later(() =>
+            {
+                IsLoggedIn = succeed;
+                onResult?.Invoke(succeed);
+            });
         }
 
         public static void LogOut() => IsLoggedIn = false;

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -113,6 +114,14 @@ namespace UnityEngine
             }
             File.WriteAllLines(FilePath, lines);
         }
+    }
+
+    /// <summary>Unity's JSON for serializable objects, handed on to System.Text.Json (public fields, enums as numbers).</summary>
+    public static class JsonUtility
+    {
+        private static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
+        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
     }
 
     public static class Resources

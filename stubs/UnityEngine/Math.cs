@@ -190,10 +190,13 @@ namespace UnityEngine
                     ey = Mathf.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
                     ez = 0;
                 }
-                return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360), Mathf.Repeat(ey * Mathf.Rad2Deg, 360), Mathf.Repeat(ez * Mathf.Rad2Deg, 360));
+                return new Vector3(Positive(ex * Mathf.Rad2Deg), Positive(ey * Mathf.Rad2Deg), Positive(ez * Mathf.Rad2Deg));
             }
             set => this = Euler(value);
         }
+
+        /// <summary>An angle clearly below 0 is moved up by 360; one within rounding of 0 reads 0.</summary>
+        private static float Positive(float degrees) => degrees < -1e-4f ? degrees + 360f : Mathf.Max(degrees, 0f);
 
         public override bool Equals(object o) => o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
