@@ -64,7 +64,7 @@ public class CharacterComponent : MonoBehaviour
     public float AttackPower { get { return this.attackPower; } }
     public float AttackPowerModifier { get { return this.attackPowerModifier; } }
     /// <summary>
-    /// Taken from this object when read before this character's Awake.
+    /// Taken from this object on first read, which may come before this character's Awake.
     /// </summary>
     public AbstractCharacterController CharacterController
     {
@@ -138,12 +138,11 @@ public class CharacterComponent : MonoBehaviour
 
     protected virtual void InitializeOnAwake()
     {
-        this.characterController = this.GetComponent<AbstractCharacterController>();
         this.health = this.totalHealth;
         this.ki = this.totalKi;
         this.sqrMaxDistanceToKeepLockTarget = this.maxDistanceToKeepLockTarget * this.maxDistanceToKeepLockTarget;
         this.backpack = new Backpack(this.backpackSlots);
-        if (this.characterController != null)
+        if (this.CharacterController != null)
         {
             this.characterController.OnRessurect += this.Ressurected;
         }

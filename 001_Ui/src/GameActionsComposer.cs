@@ -13,18 +13,16 @@ public class GameActionsComposer : MonoBehaviour
     private static readonly HashSet<GameActionsComposer> runningCinematics = new HashSet<GameActionsComposer>();
 
     private int currentAction;
-    private bool isCinematic;
 
     public void Activate(bool isCinematic)
     {
-        this.isCinematic = isCinematic;
         if (isCinematic)
         {
             runningCinematics.Add(this);
-        }
-        if (isCinematic && InputManager.Instance != null)
-        {
-            InputManager.Instance.TurnTouchForMovementOn(false);
+            if (InputManager.Instance != null)
+            {
+                InputManager.Instance.TurnTouchForMovementOn(false);
+            }
         }
         this.currentAction = -1;
         this.ActivateNext();
@@ -38,7 +36,7 @@ public class GameActionsComposer : MonoBehaviour
             this.gameActions[this.currentAction].OnDone += this.ActionDone;
             this.gameActions[this.currentAction].Activate();
         }
-        else if (this.isCinematic && runningCinematics.Remove(this) && runningCinematics.Count == 0 && InputManager.Instance != null)
+        else if (runningCinematics.Remove(this) && runningCinematics.Count == 0 && InputManager.Instance != null)
         {
             InputManager.Instance.TurnTouchForMovementOn(true);
         }
