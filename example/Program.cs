@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class Program
 {
-    private const string Help = "commands: new, continue, god, arena, options, close, signin, like, yes, no, back, pause, resume, restart, menu, skip, coin, exit, wait, status, quit";
+    private const string Help = "commands: new, continue, god, arena, options, close, signin, like, yes, no, back, pause, resume, restart, menu, skip, coin, exit, replay, wait, status, quit";
 
     public static void Main()
     {
@@ -43,6 +43,7 @@ public static class Program
         {
             case "new": menu?.ButtonNewGameOnClick(); Find<UIOptionsWindow>()?.ButtonNewGameOnClick(); break;
             case "continue": menu?.ButtonContinueOnClick(); Find<UIVictoryWindow>()?.ButtonContinueOnClick(); break;
+            case "replay": Find<UIVictoryWindow>()?.ButtonReplayOnClick(); break;
             case "god": menu?.ButtonGodNewGameOnClick(); break;
             case "arena": menu?.ButtonArenaOnClick(); break;
             case "options": menu?.ButtonOptionsOnClick(); break;

@@ -84,7 +84,7 @@ public static class Scenes
         foreach (UIVictoryLine line in (UIVictoryLine[])Host.Get(victory, "line")) Fill(line);
         Add<VictoryManager>("VictoryManager");
         Add<PortalToNextSceneComponent>("Exit", ("showForfeitPopUp", true), ("completeLevel", true), ("showVictoryWindow", true), ("goToWorldMap", true),
-            ("insideEntrancePosition", new Vector3(0, 0, -2))).gameObject.AddComponent<BoxCollider>();
+            ("outsideEntrancePosition", new Vector3(0, 0, -2))).gameObject.AddComponent<BoxCollider>();
         GameObject player = new GameObject("Player") { tag = "Player" };
         player.AddComponent<BoxCollider>();
         player.AddComponent<NavMeshAgent>();

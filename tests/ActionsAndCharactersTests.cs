@@ -252,7 +252,7 @@ public class ActionsAndCharactersTests : TestBase
         Assert.Equal(10, player.Backpack.Items[0].ItemData.Quantity);
         var drop = Object.FindObjectOfType<DumbCollectableItemComponent>();
         Assert.Equal("bow", drop.Item.ItemData.Id);
-        Assert.Equal("Item received", label.text);
+        Assert.Equal("Items received", label.text);
         Host.Wait(7f);
         Assert.Equal(1f, drop.transform.position.y);
         Assert.InRange(drop.transform.position.z, 0.9f, 1.1f);

@@ -50,7 +50,7 @@ public class EffectsTests : TestBase
         Vector3 toCamera = (cam.transform.position - billboard.transform.position).normalized;
         Near(toCamera, billboard.transform.forward);
         Near(toCamera, tagged.transform.forward);
-        Near((new Vector3(2, 5, 10) - quad.transform.position).normalized, quad.transform.forward);
+        Near(new Vector3(2, 0, 10).normalized, quad.transform.forward);
     }
 
     [Fact]
@@ -124,10 +124,11 @@ public class EffectsTests : TestBase
         GameObject prefab = Host.Prefab("Splash");
         prefab.AddComponent<WaterSplash_Particle>();
         var splash = Make<WaterSplash>(null, ("SplashParticle", prefab), ("OnWater", true), ("RateStop", 0.5f), ("RateWalking", 0.25f), ("LifeTime", 3f));
+        splash.transform.position = new Vector3(5, 0, 5);
         Host.Wait(1.1f);
         var standing = Object.FindObjectsOfType<WaterSplash_Particle>();
         Assert.Equal(3, standing.Length);
-        Assert.All(standing, p => Near(new Vector3(0, 0.2f, 0), p.transform.position));
+        Assert.All(standing, p => Near(new Vector3(5, 0.2f, 5), p.transform.position));
         Assert.Equal(3, standing[0].LifeTime);
         for (int i = 0; i < 60; i++)
         {
@@ -159,7 +160,7 @@ public class EffectsTests : TestBase
     [Fact]
     public void TextureScrollerScrollsMainAndNormalTextures()
     {
-        var scroller = Make<TextureScrollerComponent>(null, ("xSpeed", 0.5f), ("ySpeed", 0.25f));
+        var scroller = Make<TextureScrollerComponent>(null, ("xSpeed", 0.5f), ("ySpeed", 0.25f), ("useNormalMap", true));
         WithRenderer(scroller.gameObject);
         Host.Wait(2f, 0.25f);
         Material m = scroller.GetComponent<Renderer>().material;
@@ -327,14 +328,17 @@ public class EffectsTests : TestBase
         float midway = materials[1].GetFloat("_Umbra");
         Assert.InRange(midway, 0.1f, 0.9f);
         Host.Wait(0.3f);
-        Assert.True(materials[0].GetFloat("_Umbra") > 1f);
+        Assert.Equal(1f, materials[0].GetFloat("_Umbra"));
         lighting.OnTriggerExit(box);
         Host.Wait(0.4f);
-        Assert.True(materials[1].GetFloat("_Umbra") < 0f);
+        Assert.Equal(0f, materials[1].GetFloat("_Umbra"));
 
         var forced = Make<ObjectDynamicLighting>(null, ("meshObject", mesh), ("forceAlways", "ALWAYS_UMBRA"));
         Assert.Equal(1f, materials[0].GetFloat("_Umbra"));
         Assert.False(forced.enabled);
+        forced.OnTriggerExit(box);
+        Host.Wait(0.1f);
+        Assert.Equal(1f, materials[0].GetFloat("_Umbra"));
     }
 
     [Fact]
@@ -436,7 +440,7 @@ public class EffectsTests : TestBase
         member.Show();
         Assert.True(member.activeSelf);
         group.CleanUp();
-        Assert.True(group == null && member == null);
+        Assert.True(group == null && member != null && member.transform.parent == null);
     }
 
     [Fact]
@@ -445,7 +449,7 @@ public class EffectsTests : TestBase
         var jump = Make<JumpPoint>();
         jump.transform.position = new Vector3(3, 0, 0);
         jump.SendMessage("OnDrawGizmosSelected");
-        Assert.Equal(new[] { Vector3.one, new Vector3(3, 0, 0) }, Gizmos.Draws.Select(d => d.center));
+        Assert.Equal(new[] { new Vector3(3, 0, 0), new Vector3(3, 0, 0) }, Gizmos.Draws.Select(d => d.center));
     }
 
     [Fact]
@@ -459,6 +463,8 @@ public class EffectsTests : TestBase
             ("checkboxProgressBar", Slider()), ("fraction", Label()), ("progressBar", Slider()));
         line.AddStatisticLineCheckBoxOnLine("Kills", true, 12345);
         Assert.True(checkMark.activeSelf);
+        line.AddStatisticLineCheckBoxOnLine("Kills", false, 12345);
+        Assert.False(checkMark.activeSelf);
         Assert.Equal("12,345", ((UILabel)Host.Get(line, "partialXp")).text);
         line.AddStatisticLineProgressBarOnLine("Time", 3, 4, 0);
         Assert.Equal("3/4", ((UILabel)Host.Get(line, "fraction")).text);

@@ -78,10 +78,14 @@ public class FlowTests : TestBase
         Assert.Equal((1, 2), (point.Replay, point.Stars));
         var portal = Find<PortalToNextSceneComponent>();
         portal.SendMessage("OnDrawGizmosSelected");
-        Assert.Equal(new[] { (new Vector3(0, 0.2f, -2), Color.green), (new Vector3(0, 0.2f, 0), Color.red) }, Gizmos.Draws.Select(d => (d.center, d.color)));
+        Assert.Equal(new[] { (new Vector3(0, 0.2f, 0), Color.green), (new Vector3(0, 0.2f, -2), Color.red) }, Gizmos.Draws.Select(d => (d.center, d.color)));
+        Press("replay");
+        Assert.Equal("Level_A_AkoCastle", SceneManager.GetActiveScene().name);
+        Assert.Null(Find<UIVictoryWindow>());
+        Press("exit");
         Press("continue");
         Assert.Equal("WorldMap", SceneManager.GetActiveScene().name);
-        Assert.Equal(1, WorldMapManager.Instance.MapPoints[GameState.STATE.Level_A_AkoCastle].Replay);
+        Assert.Equal(2, WorldMapManager.Instance.MapPoints[GameState.STATE.Level_A_AkoCastle].Replay);
     }
 
     [Fact]
@@ -124,7 +128,9 @@ public class FlowTests : TestBase
         Press("pause");
         Press("restart");
         Assert.True(Open(Find<UINotifyWindow>(), "forfeitContainer"));
-        Press("yes");
+        Program.Command("yes");
+        Assert.Null(ForfeitManager.Instance.OnForfeitPopUpResponse);
+        Host.Wait(2f);
         Assert.Equal("Level_A_AkoCastle", SceneManager.GetActiveScene().name);
         Assert.Equal(0.3f, AudioListener.volume);
         Assert.Empty(PlayerController.Instance.GetCharacterComponent().Backpack.Items);

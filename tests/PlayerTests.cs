@@ -164,7 +164,7 @@ public class PlayerTests : TestBase
         p.AddMon(30);
         p.SubtractMon(10);
         Assert.Equal(20, p.GetMon());
-        Assert.Equal(new[] { 30, 10 }, mon);
+        Assert.Equal(new[] { 30, -10 }, mon);
         Assert.Equal(30, AnalyticsManager.Instance.PlayerMoneyLifetimeEarned);
         Assert.Equal(10, AnalyticsManager.Instance.PlayerMoneyLifetimeSpent);
         p.XpGainMultiplier = 2;

@@ -74,6 +74,9 @@ public class ScreensTests : TestBase
     {
         var w = Notify();
         var n = NotifyManager.Instance;
+        UnityEngine.Object.Destroy(Make<NotifyManager>().gameObject);
+        Host.Frame();
+        Assert.Same(n, NotifyManager.Instance);
         int closed = 0;
         n.OnCenterNotificationClose = n.OnCustomNotificationClose = n.OnRateNotificationClose = () => closed++;
         n.ShowCenterNotification("Saved", true, "Note");
@@ -89,6 +92,9 @@ public class ScreensTests : TestBase
         Assert.True(On(w, "rateContainer"));
         w.OnRateYesButtonClick();
         Assert.Equal(("True", "", 3), (PlayerPrefs.GetString("Rated"), Shown(w), closed));
+        n.ShowRateNotification();
+        w.OnRateNoButtonClick();
+        Assert.Equal(4, closed);
         n.ShowTopNotification("Level up", 1f);
         n.ShowTopNotification("Level up!", 2f);
         Time.timeScale = 0f;
@@ -269,13 +275,11 @@ public class ScreensTests : TestBase
             st.TriggerStatistic(StatisticsManager.StatisticTriggerType.StrikeCounter);
         }
         Host.Wait(3f);
-        int continued = 0, replayed = 0;
+        int continued = 0;
         v.OnContinueButtonClick = () => continued++;
-        w.OnOutsideButtonReplayClick = () => replayed++;
         Action show = () => v.ShowVictoryWindow(VictoryManager.CheckReachedStarState(true, false), VictoryManager.CheckReachedStarState(false, true), VictoryManager.CheckReachedStarState(false, false), true);
         show();
-        w.ButtonReplayOnClick();
-        Assert.Equal(1, replayed);
+        Assert.True(((UIButton)F(w, "buttonReplay")).isEnabled);
         w.ButtonContinueOnClick();
         Assert.Equal((1, false), (continued, w.gameObject.activeSelf));
         show();

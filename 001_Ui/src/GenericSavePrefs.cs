@@ -15,7 +15,6 @@ public class GenericSavePrefs
     {
         setKey(key);
         setData(data);
-        setType();
     }
 
     public void setKey(string key)
@@ -35,7 +34,7 @@ public class GenericSavePrefs
 
     public Type getType()
     {
-        return this.data.GetType();
+        return SaveManager.Instance.getTypeFromString(this.type);
     }
 
     public string getTypeString()

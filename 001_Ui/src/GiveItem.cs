@@ -151,12 +151,6 @@ public class GiveItem : MonoBehaviour
                     {
                         receiver.Backpack.Pack(item);
                         receivedItemCount++;
-
-                        if (receiver.IsPlayer)
-                        {
-                            NotifyManager.Instance.ShowSimplePushNotification("Item received",
-                                                                              UISimplePushNotification.SimpleNotificationStartPosition.Right);
-                        }
                     }
                     else
                     {

@@ -65,10 +65,6 @@ public class GiveItemGameAction : MonoBehaviour
 					{
 						receiver.Backpack.Pack(item_instance, null);
 						num++;
-						if (receiver.IsPlayer)
-						{
-							NotifyManager.Instance.ShowSimplePushNotification("Item received", UISimplePushNotification.SimpleNotificationStartPosition.Right);
-						}
 					}
 					else
 					{

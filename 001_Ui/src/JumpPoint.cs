@@ -7,8 +7,8 @@ public class JumpPoint : MonoBehaviour
     /// </summary>
     void OnDrawGizmosSelected()
     {
-        Gizmos.color = new Color(102, 204, 1, 0.5f);
-        Gizmos.DrawCube(transform.localScale, new Vector3(1, 1, 1));
+        Gizmos.color = new Color(102 / 255f, 204 / 255f, 1 / 255f, 0.5f);
+        Gizmos.DrawCube(transform.position, transform.localScale);
         // One-unit cube centred on the jump spot's world position.
         Gizmos.DrawCube(transform.position, new Vector3(1, 1, 1));
     }

@@ -248,8 +248,9 @@ public class MenuSceneManager : MonoBehaviour {
     }
 
     private void OnOutsideFbSignInYesButtonClick() {
-        // Closes only the window; the back-button callback registered in FirstFacebookLogin is
-        // left in place here.
+        // Closes the window without CloseFacebookSignInWindow, which would mark the first run as
+        // answered before the check below.
+        UIManager.Instance.UnregisterOnBackButtonCallback(OnBackButtonClickAtFacebookSignIn);
         uiMainMenuWindow.CloseFacebookSignInWindow();
 
         uiMainMenuWindow.OnOutsideFBSignInYesButtonClick -= OnOutsideFbSignInYesButtonClick;

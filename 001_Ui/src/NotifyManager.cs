@@ -70,9 +70,10 @@ public class NotifyManager : MonoBehaviour {
     }
 
     private void OnDestroy() {
-        // Clears the static reference even when a duplicate instance is destroyed.
-        if(Instance != null) {
+        // Only the instance that claimed the slot clears it and stops listening to scene loads.
+        if(Instance == this) {
             Instance = null;
+            SceneManager.sceneLoaded -= OnSceneLoaded;
         }
     }
 
@@ -214,7 +215,7 @@ public class NotifyManager : MonoBehaviour {
 
     public void ShowRateNotification() {
         uiNotifyWindow.ShowRateNotification();
-        // The handlers are never removed, so every call to ShowRateNotification adds another pair.
+        // The handlers are removed again in CloseRateNotification.
         uiNotifyWindow.OnOutsideRateYesButtonClick += OnRateYesButtonClick;
         uiNotifyWindow.OnOutsideRateNoButtonClick += OnRateNoButtonClick;
     }
@@ -238,6 +239,8 @@ public class NotifyManager : MonoBehaviour {
 
     private void CloseRateNotification() {
         uiNotifyWindow.CloseRateNotification();
+        uiNotifyWindow.OnOutsideRateYesButtonClick -= OnRateYesButtonClick;
+        uiNotifyWindow.OnOutsideRateNoButtonClick -= OnRateNoButtonClick;
 
         if(OnRateNotificationClose != null) {
             OnRateNotificationClose();

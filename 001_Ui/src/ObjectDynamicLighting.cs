@@ -63,7 +63,8 @@ public class ObjectDynamicLighting : MonoBehaviour {
 
 	public void OnTriggerEnter(Collider other)
 	{
-		if (other.tag == "ShadowBox") 
+		// Triggers still reach a disabled component, so a forced mode ignores them here.
+		if (this.enabled && other.tag == "ShadowBox") 
 		{
 			// Stop the opposite tween first so the two never run together and fight over tween.
 			CancelInvoke ("TweenToLight");
@@ -73,7 +74,7 @@ public class ObjectDynamicLighting : MonoBehaviour {
 
 	public void OnTriggerExit(Collider other)
 	{
-		if (other.tag == "ShadowBox") 
+		if (this.enabled && other.tag == "ShadowBox") 
 		{
 			CancelInvoke ("TweenToUmbra");
 			InvokeRepeating ("TweenToLight", 0f, 0.02f);
@@ -88,6 +89,7 @@ public class ObjectDynamicLighting : MonoBehaviour {
 		if(tween < 0f)
 		{
 			tween = 0f;
+			SetByTween ();
 			CancelInvoke ("TweenToLight");
 		}
 		else
@@ -99,11 +101,12 @@ public class ObjectDynamicLighting : MonoBehaviour {
 
 	private void TweenToUmbra()
 	{
-		// The check runs before the step, so tween can pass 1 before it is clamped and the tween
-		// stops.
+		// The check runs before the step, so tween can pass 1 for one tick before it is clamped,
+		// applied and the tween stops.
 		if(tween > 1f)
 		{
 			tween = 1f;
+			SetByTween ();
 			CancelInvoke ("TweenToUmbra");
 		}
 		else

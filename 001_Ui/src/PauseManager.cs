@@ -213,7 +213,7 @@ public class PauseManager : MonoBehaviour
 		{
 			ForfeitManager.Instance.ShowForfeitWindow(forfeitDataStruct);
 			// The answer comes back later through this event. The handler is attached here and
-			// detached in the response paths.
+			// detached in both response paths.
 			ForfeitManager.Instance.OnForfeitPopUpResponse += OnForfeitRestartResponseRecive;
 		}
 	}
@@ -228,6 +228,7 @@ public class PauseManager : MonoBehaviour
 			PersistenceManager.Instance.LoadStateData();
 			LoadingWindowManager.StartLoadingWindow();
 			ForfeitManager.Instance.CloseForfeitWindow();
+			ForfeitManager.Instance.OnForfeitPopUpResponse -= OnForfeitRestartResponseRecive;
 			if (AnalyticsManager.Instance != null)
 			{
 				AnalyticsManager.Instance.PlayerAbandonedLevel(AnalyticsManager.AbandonedLevelReasonEnum.Restart);

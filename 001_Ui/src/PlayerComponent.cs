@@ -324,8 +324,8 @@ public class PlayerComponent : CharacterComponent
 
     public override void AddMon(int quantity)
     {
-        // OnPlayerMonChange receives the change amount, not the new total, and the same positive
-        // value is used for both adding and subtracting.
+        // OnPlayerMonChange receives the change amount, not the new total: positive when adding,
+        // negative when subtracting.
         base.AddMon(quantity);
         if (OnPlayerMonChange != null)
         {
@@ -343,7 +343,7 @@ public class PlayerComponent : CharacterComponent
         base.SubtractMon(quantity);
         if (OnPlayerMonChange != null)
         {
-            OnPlayerMonChange(quantity);
+            OnPlayerMonChange(-quantity);
         }
 
         if (AnalyticsManager.Instance != null)

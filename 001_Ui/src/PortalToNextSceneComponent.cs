@@ -102,7 +102,7 @@ public class PortalToNextSceneComponent : MonoBehaviour
 
 			player.transform.localPosition = GetOutsideEntrancePosition();
 			player.transform.localRotation = transform.localRotation;
-			player.transform.position = GetInsideEntrancePosition();
+			player.transform.position = GetOutsideEntrancePosition();
 			player.transform.rotation = transform.rotation;
 			player.StopMovement();
 		}

@@ -19,10 +19,13 @@ public class RestartFromCheckpointSetup : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing on destroy lets the next scene's setup claim the slot.
+    /// The setup holding the slot clears it on destroy, so the next scene's setup can claim it.
     /// </summary>
     public void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
     }
 }

@@ -21,8 +21,8 @@ public class TextureScrollerComponent : MonoBehaviour
 		Renderer rend = GetComponent<Renderer>();
 
 		rend.material.SetTextureOffset(MAIN_TEXTURE_STRING, newOffset);
-		// The normal map offset is written whatever useNormalMap holds.
-		rend.material.SetTextureOffset(NORMAL_MAP_STRING, newOffset);
+		if (useNormalMap)
+			rend.material.SetTextureOffset(NORMAL_MAP_STRING, newOffset);
 
 	}
 }

@@ -57,12 +57,22 @@ public class VictoryManager : MonoBehaviour
         StatisticsManager.StatisticTry statisticTry = StatisticsManager.Instance.NewStatisticTry;
         UIVictoryWindow window = UIManager.Instance.ShowWindow(UIEnumIdentifier.UIVictoryWindow) as UIVictoryWindow;
         window.OnOutsideButtonContinueClick = this.ContinueButtonClicked;
+        window.OnOutsideButtonReplayClick = this.ReplayButtonClicked;
 
         window.SetStars(first, second, third, basis.FirstStarDescription, basis.SecondStarDescription, basis.ThirdStarDescription);
         window.AddStaticLineCheckBox("Kills", Mathf.Min(statisticTry.Kills, basis.KillsNeeded), basis.KillsNeeded, 0);
         window.AddStaticLineProgressBar("Best strike", statisticTry.StrikeCounterStatistic.Count, basis.StrikeRunNeeded, statisticTry.Xp);
         window.AddStatisticLineSimple("Time", Mathf.RoundToInt(statisticTry.Duration), 0);
         window.SetTotalXp(statisticTry.Xp + (bonusXpAdded ? basis.OneTimeBonusXp : 0));
+    }
+
+    /// <summary>
+    /// Plays the completed level again.
+    /// </summary>
+    private void ReplayButtonClicked()
+    {
+        UIManager.Instance.CloseWindow(UIEnumIdentifier.UIVictoryWindow);
+        LoadingWindowManager.StartLoadingWindow();
     }
 
     private void ContinueButtonClicked()

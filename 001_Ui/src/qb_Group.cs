@@ -68,8 +68,7 @@ public class qb_Group : MonoBehaviour
 	/// </summary>
 	public void CleanUp()
 	{
-		// Child objects are not detached first, so unparent them before calling this if they
-		// should survive.
+		transform.DetachChildren();
 		DestroyImmediate(gameObject);
 	}
 }

@@ -21,9 +21,10 @@ using UnityEngine.UI;
     {
         // Cam must be set or tagged MainCamera by Awake, otherwise this throws every frame.
         var lookPos = transform.position - Cam.transform.position;
-        // The Y is replaced with the camera height, not an offset from it.
-        lookPos.y = Cam.transform.position.y;
-        transform.LookAt(lookPos);
+        // Kept level: the quad turns about Y only, its forward pointing away from the camera so
+        // its face looks at it.
+        lookPos.y = 0;
+        transform.LookAt(transform.position + lookPos);
 
     }
 }

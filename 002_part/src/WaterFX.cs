@@ -77,9 +77,8 @@ using UnityEngine.UI;
         if (OnWater && Mode == 2)
         {
             RaycastHit hit = new RaycastHit();
-            // The ray length is 1. Its direction is the local position plus one on Y, not straight
-            // up.
-            if (Physics.Raycast(transform.position, new Vector3(transform.localPosition[0], transform.localPosition[1] + 1, transform.localPosition[2]), out hit,1, mask.value))
+            // The ray goes straight up, 1 unit long.
+            if (Physics.Raycast(transform.position, Vector3.up, out hit,1, mask.value))
             {
                 GameObject retorno;
                 retorno = (GameObject)Instantiate(SplashParticle, new Vector3(hit.point[0], hit.point[1] + 0.1f, hit.point[2]), Quaternion.Euler(hit.normal));
@@ -87,7 +86,7 @@ using UnityEngine.UI;
                 var N = retorno.transform.localRotation;
                 // Tips the splash by 90 degrees on X and gives it a random heading so repeated
                 // splashes look varied.
-                retorno.transform.localRotation = Quaternion.Euler(N[0]+90, UnityEngine.Random.Range(-180, 180), N[2]);
+                retorno.transform.localRotation = Quaternion.Euler(N.eulerAngles.x+90, UnityEngine.Random.Range(-180, 180), N.eulerAngles.z);
 
             }
         }
@@ -100,7 +99,7 @@ using UnityEngine.UI;
 
 
             RaycastHit hit = new RaycastHit();
-            if (Physics.Raycast(transform.position, new Vector3(transform.localPosition[0], transform.localPosition[1] + 1, transform.localPosition[2]), out hit,1, mask.value))
+            if (Physics.Raycast(transform.position, Vector3.up, out hit,1, mask.value))
             {
 
                 GameObject retorno;
@@ -108,7 +107,7 @@ using UnityEngine.UI;
                 ((WaterSplash_Particle)retorno.GetComponent(typeof(WaterSplash_Particle))).LifeTime = (int)LifeTime;
 
                   var N = retorno.transform.localRotation;
-                retorno.transform.localRotation = Quaternion.Euler(N[0]+90, UnityEngine.Random.Range(-180, 180), N[2]);
+                retorno.transform.localRotation = Quaternion.Euler(N.eulerAngles.x+90, UnityEngine.Random.Range(-180, 180), N.eulerAngles.z);
 
 
             }

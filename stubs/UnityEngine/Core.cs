@@ -266,6 +266,10 @@ namespace UnityEngine
                 this.m_LocalScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
             }
         }
+        public void DetachChildren()
+        {
+            foreach (Transform c in this.children.ToArray()) c.SetParent(null);
+        }
         public Transform root => this.m_Parent != null ? this.m_Parent.root : this;
         public Transform Find(string name) => this.children.FirstOrDefault(c => c.name == name);
         public bool IsChildOf(Transform p) => this == p || (this.m_Parent != null && this.m_Parent.IsChildOf(p));

@@ -35,8 +35,6 @@ namespace Ui
 			nameLabel.text = name;
 
 			checkbox.SetActive(true);
-			// The check mark is only ever switched on here, so a reused row keeps a mark shown
-			// earlier.
 			if (isChecked)
 			{
 				checkMark.SetActive(true);
@@ -44,6 +42,7 @@ namespace Ui
 			}
 			else
 			{
+				checkMark.SetActive(false);
 				checkboxProgressBar.value = 0;
 			}
 			checkboxProgressBar.gameObject.SetActive(true);

@@ -101,8 +101,7 @@ namespace Ui
 			EnableInteraction();
 
 			buttonContinue.isEnabled = true;
-			// Replay starts disabled and nothing shown here turns it back on.
-			buttonReplay.isEnabled = false;
+			buttonReplay.isEnabled = true;
 
 			fakeCharacterAnimator.gameObject.SetActive(true);
 			fakeCharacterCamera.SetActive(true);
@@ -237,15 +236,15 @@ namespace Ui
 			if (firstReachedStarState == VictoryManager.ReachedStarState.Reached)
 			{
 				SetBigStar(firstReachedStarState, 0);
-				// Waits 80% of star 0's tween so the next star starts as this one settles; star
-				// 0's duration is used for both gaps, e.g. 0.5 s gives 0.4 s.
+				// Waits 80% of this star's tween so the next star starts as this one settles, e.g.
+				// 0.5 s gives 0.4 s.
 				yield return new BushidoWaitForRealTimeSeconds(bigStarsTweenWidth[0].duration * 0.8f);
 			}
 
 			if (secondReachedStarState == VictoryManager.ReachedStarState.Reached)
 			{
 				SetBigStar(secondReachedStarState, 1);
-				yield return new BushidoWaitForRealTimeSeconds(bigStarsTweenWidth[0].duration * 0.8f);
+				yield return new BushidoWaitForRealTimeSeconds(bigStarsTweenWidth[1].duration * 0.8f);
 			}
 
 			if (thirdReachedStarState == VictoryManager.ReachedStarState.Reached)
