@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Rendering;
-using UnityEngine.Audio;
-using System.Xml.Serialization;
-using UnityEngine.UI;
 
      /// <summary>
      /// Spins the object every frame at the given degrees per second on each axis; speeds are

@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Rendering;
-using UnityEngine.Audio;
-using System.Xml.Serialization;
-using UnityEngine.UI;
 
     [Serializable]
     [ExecuteInEditMode]

@@ -1,10 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Rendering;
-using UnityEngine.Audio;
-using System.Xml.Serialization;
-using System.Threading;
-using UnityEngine.UI;
 
     [Serializable]
     public class WaterTimer : MonoBehaviour

@@ -1,4 +1,4 @@
-// Plain stand-in for Unity's script attributes and the small namespaces the scripts import.
+// Plain stand-in for Unity's script attributes.
 using System;
 
 namespace UnityEngine
@@ -63,19 +63,4 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class DisallowMultipleComponent : Attribute { }
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode { Off, On }
-}
-
-namespace UnityEngine.Audio
-{
-    public class AudioMixer : Object { }
-}
-
-namespace UnityEngine.UI
-{
-    public class Graphic : Behaviour { }
 }
