@@ -76,12 +76,12 @@ using UnityEngine;
             if (Physics.Raycast(transform.position, Vector3.up, out hit,1, mask.value))
             {
                 GameObject retorno;
-                retorno = (GameObject)Instantiate(SplashParticle, new Vector3(hit.point[0], hit.point[1] + 0.1f, hit.point[2]), Quaternion.Euler(hit.normal));
+                retorno = Instantiate(SplashParticle, new Vector3(hit.point[0], hit.point[1] + 0.1f, hit.point[2]), Quaternion.Euler(hit.normal));
                 ((WaterSplash_Particle)retorno.GetComponent(typeof(WaterSplash_Particle))).LifeTime = (int)LifeTime;
-                var N = retorno.transform.localRotation;
+                var rotation = retorno.transform.localRotation;
                 // Tips the splash by 90 degrees on X and gives it a random heading so repeated
                 // splashes look varied.
-                retorno.transform.localRotation = Quaternion.Euler(N.eulerAngles.x+90, UnityEngine.Random.Range(-180, 180), N.eulerAngles.z);
+                retorno.transform.localRotation = Quaternion.Euler(rotation.eulerAngles.x+90, UnityEngine.Random.Range(-180, 180), rotation.eulerAngles.z);
 
             }
         }
@@ -98,11 +98,11 @@ using UnityEngine;
             {
 
                 GameObject retorno;
-                retorno = (GameObject)Instantiate(SplashParticle, new Vector3(hit.point[0], hit.point[1] + 0.1f, hit.point[2]), Quaternion.Euler(hit.normal));
+                retorno = Instantiate(SplashParticle, new Vector3(hit.point[0], hit.point[1] + 0.1f, hit.point[2]), Quaternion.Euler(hit.normal));
                 ((WaterSplash_Particle)retorno.GetComponent(typeof(WaterSplash_Particle))).LifeTime = (int)LifeTime;
 
-                  var N = retorno.transform.localRotation;
-                retorno.transform.localRotation = Quaternion.Euler(N.eulerAngles.x+90, UnityEngine.Random.Range(-180, 180), N.eulerAngles.z);
+                  var rotation = retorno.transform.localRotation;
+                retorno.transform.localRotation = Quaternion.Euler(rotation.eulerAngles.x+90, UnityEngine.Random.Range(-180, 180), rotation.eulerAngles.z);
 
 
             }
