@@ -15,7 +15,7 @@ public class EnableDisableCollidersGameAction : MonoBehaviour
 
 	private void Awake()
 	{
-		this.gameAction = base.GetComponent<GameAction>();
+		this.gameAction = this.GetComponent<GameAction>();
 	}
 
 	private void Start()

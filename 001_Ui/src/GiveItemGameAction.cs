@@ -17,7 +17,7 @@ public class GiveItemGameAction : MonoBehaviour
 
 	private void Awake()
 	{
-		this.gameAction = base.GetComponent<GameAction>();
+		this.gameAction = this.GetComponent<GameAction>();
 	}
 
 	private void Start()
@@ -55,7 +55,7 @@ public class GiveItemGameAction : MonoBehaviour
 			}
 			else
 			{
-				int num = 0;
+				int receivedItemCount = 0;
 				for (int i = 0; i < this.items.Length; i++)
 				{
 					Item item_instance = ItemsManager.Instance.InstantiateItem(this.items[i], null);
@@ -64,21 +64,21 @@ public class GiveItemGameAction : MonoBehaviour
 					if (receiver.Backpack.CanPack(item_instance, null))
 					{
 						receiver.Backpack.Pack(item_instance, null);
-						num++;
+						receivedItemCount++;
 					}
 					else
 					{
 						DumbCollectableItemComponent dumbCollectableItemComponent = ItemsManager.Instance.SpawnDumbCollectableObject(item_instance);
-						dumbCollectableItemComponent.transform.position = base.transform.position + Vector3.up * 1f;
-						dumbCollectableItemComponent.gameObject.GetComponent<ThrowGameObjectComponent>().Throw(base.transform.forward);
+						dumbCollectableItemComponent.transform.position = this.transform.position + Vector3.up * 1f;
+						dumbCollectableItemComponent.gameObject.GetComponent<ThrowGameObjectComponent>().Throw(this.transform.forward);
 					}
 				}
 				// The summary counts only packed items, so it shows "Items received" only when two
 				// or more went into the backpack.
-				if (receiver.IsPlayer && num > 0)
+				if (receiver.IsPlayer && receivedItemCount > 0)
 				{
 					string text;
-					if (num == 1)
+					if (receivedItemCount == 1)
 					{
 						text = "Item received";
 					}
@@ -86,12 +86,11 @@ public class GiveItemGameAction : MonoBehaviour
 					{
 						text = "Items received";
 					}
-					string text2 = text;
-					NotifyManager.Instance.ShowSimplePushNotification(text2, UISimplePushNotification.SimpleNotificationStartPosition.Right);
+					NotifyManager.Instance.ShowSimplePushNotification(text, UISimplePushNotification.SimpleNotificationStartPosition.Right);
 				}
 			}
 		}
 		// Disabling runs on every path, whatever was or was not received.
-		base.enabled = false;
+		this.enabled = false;
 	}
 }
