@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-/// <summary>Game actions and characters (JOBS J26-J34): composers, route guiding, items, rings and tap areas.</summary>
+/// <summary>Game actions and characters: composers, route guiding, items, rings and tap areas.</summary>
 public class ActionsAndCharactersTests : TestBase
 {
     static T Character<T>(Vector3 at, string tag = "Untagged", int slots = 10) where T : CharacterComponent

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Effects and motion (JOBS J1-J25), each driven through the stand-in's frame loop.</summary>
+/// <summary>Effects and motion, each driven through the stand-in's frame loop.</summary>
 public class EffectsTests : TestBase
 {
     static Material NewMaterial() => new Material(Shader.Find("Standard"));

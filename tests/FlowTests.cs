@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The level flow, the pause and the main menu (JOBS J49-J53), through the example's scenes as the game joins them.</summary>
+/// <summary>The level flow, the pause and the main menu, through the example's scenes as the game joins them.</summary>
 public class FlowTests : TestBase
 {
     static T Find<T>() where T : Component => Object.FindObjectOfType<T>();

@@ -4,7 +4,7 @@ using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Falls, footbridges, the player's targeting, progression and combat, and the time scale (JOBS J35-J40).</summary>
+/// <summary>Falls, footbridges, the player's targeting, progression and combat, and the time scale.</summary>
 public class PlayerTests : TestBase
 {
     HudManager hud;

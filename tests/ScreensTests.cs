@@ -11,7 +11,7 @@ using S = GameState.STATE;
 using R = TimedRewardManager.TimedRewardState;
 using L = WorldMapManager.DialogLineStruct;
 
-/// <summary>Screens and flow (JOBS J41-J48), windows built as a scene holds them and reached through their managers.</summary>
+/// <summary>Screens and flow, windows built as a scene holds them and reached through their managers.</summary>
 public class ScreensTests : TestBase
 {
     const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;

@@ -83,9 +83,9 @@ namespace Ui
 		{
 			// Exactly one of open, closed or locked shows for those states; any other state shows
 			// none.
-			goSpriteOpen.SetActive(mapPointState == MapPointDomain.MapPointState.Open ? true : false);
-			goSpriteClosed.SetActive(mapPointState == MapPointDomain.MapPointState.Closed ? true : false);
-			goSpriteLockedSymbol.SetActive(mapPointState == MapPointDomain.MapPointState.Locked ? true : false);
+			goSpriteOpen.SetActive(mapPointState == MapPointDomain.MapPointState.Open);
+			goSpriteClosed.SetActive(mapPointState == MapPointDomain.MapPointState.Closed);
+			goSpriteLockedSymbol.SetActive(mapPointState == MapPointDomain.MapPointState.Locked);
 			goSpriteCurrentArrows.SetActive(isCurrent);
 			// Current wins over next, so one node never shows arrows and glow together.
 			goSpriteGlowNext.SetActive(isNext && !isCurrent);
