@@ -29,11 +29,34 @@ namespace Ui
 			get { return interactionEnabled; }
 		}
 
-		public abstract void Initialize();
+		/// <summary>
+		/// A window starts hidden: no interaction, transparent, its object off.
+		/// </summary>
+		public virtual void Initialize()
+		{
+			DisableInteraction();
 
-		public abstract void Show();
+			Panel.alpha = 0f;
 
-		public abstract void Close();
+			Deactivate();
+		}
+
+		public virtual void Show()
+		{
+			Activate();
+			Panel.alpha = 1f;
+
+			EnableInteraction();
+		}
+
+		public virtual void Close()
+		{
+			DisableInteraction();
+
+			Panel.alpha = 0f;
+
+			Deactivate();
+		}
 
 		public void Activate()
 		{

@@ -46,32 +46,6 @@ namespace Ui
 		public Action OnOutsideExitYesButtonClick;
 		public Action OnOutsideExitNoButtonClick;
 
-		public override void Initialize()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
-		public override void Show()
-		{
-			Activate();
-			Panel.alpha = 1f;
-
-			EnableInteraction();
-		}
-
-		public override void Close()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
 		public void DisableContinueButton()
 		{
 			buttonContinue.isEnabled = false;

@@ -71,23 +71,6 @@ namespace Ui
 			rateContainer.SetActive(false);
 		}
 
-		public override void Show()
-		{
-			Activate();
-			Panel.alpha = 1f;
-
-			EnableInteraction();
-		}
-
-		public override void Close()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
 		/// <summary>
 		/// One line per item, "id xQuantity : price", prices in the order of data.items.
 		/// </summary>

@@ -10,32 +10,6 @@ namespace Ui
 		[SerializeField]
 		private GameObject offerPopup;
 
-		public override void Initialize()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
-		public override void Show()
-		{
-			Activate();
-			Panel.alpha = 1f;
-
-			EnableInteraction();
-		}
-
-		public override void Close()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
 		public void OnOfferPopupShow()
 		{
 			offerPopup.SetActive(true);

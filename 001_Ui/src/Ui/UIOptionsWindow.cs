@@ -15,32 +15,6 @@ namespace Ui
 
 		public Action OnOutsideCloseClick;
 
-		public override void Initialize()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
-		public override void Show()
-		{
-			Activate();
-			Panel.alpha = 1f;
-
-			EnableInteraction();
-		}
-
-		public override void Close()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
 		public void ChangeFacebookButton(bool loggedIn)
 		{
 			facebookButtonLabel.text = loggedIn ? "Logout" : "Login";

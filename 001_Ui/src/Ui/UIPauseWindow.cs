@@ -36,32 +36,6 @@ namespace Ui
 		public Action OnOutsideButtonHelpClick;
 		public Action<float> OnOutsideMasterVolumeChange;
 
-		public override void Initialize()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
-		public override void Show()
-		{
-			Activate();
-			Panel.alpha = 1f;
-
-			EnableInteraction();
-		}
-
-		public override void Close()
-		{
-			DisableInteraction();
-
-			Panel.alpha = 0f;
-
-			Deactivate();
-		}
-
 		public void SetCurrentMasterVolume(float volume)
 		{
 			masterVolumeSlider.value = volume;
